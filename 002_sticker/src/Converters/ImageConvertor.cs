@@ -1,0 +1,90 @@
+using System;
+using System.Globalization;
+using System.IO;
+using Xamarin.Forms;
+
+namespace sticker.Converters
+{
+    public class ImageConvertor:IValueConverter
+    {
+        /// <summary>
+        /// Maps an image name to a source: null or empty gives no image, a leading 'h' is read as a
+        /// web address, "default" gives the bundled placeholder, "noimage" gives none, and anything
+        /// else is a file under the documents folder.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            string letter = (string)value;
+
+            System.Console.WriteLine("Image filename - " + letter);
+
+            // These checks must precede the first-character read, which would throw on an empty
+            // string.
+            if (letter == "")
+            {
+                System.Console.WriteLine("blank image");
+                return null;
+            }
+            if (letter == null)
+            {
+                System.Console.WriteLine("null image");
+                return null;
+            }
+            //if firstletter is 'h', it's a http uri
+            var firstletter = letter[0];
+            // Any name starting with 'h' is treated as a URI, so a local file named like
+            // "heart.svg" would go to Uri and throw.
+            if (firstletter.Equals('h'))
+            {
+                return ImageSource.FromUri(new System.Uri(letter));
+            }
+
+
+            else if (letter=="default")
+            {
+                System.Console.WriteLine("default image");
+                return ImageSource.FromResource("sticker.Assets.DefaultStickerAdd.png");
+            }
+            else if (letter == "noimage")
+            {
+                System.Console.WriteLine("no image");
+                return null;
+            }
+            else
+            {
+                if (letter == null || letter=="")
+                {
+                    System.Console.WriteLine("null image");
+                    return null;
+                }
+                else
+                {
+                    System.Console.WriteLine("with image");
+                    var fileName = Path.Combine(App.gDocumentsPath, letter);
+                    // A missing local file falls back to the app-wide default image rather than
+                    // null.
+                    if (File.Exists(fileName))
+                    {
+                        return ImageSource.FromFile(fileName);
+                    }
+                    else
+                    {
+                        return App.DefaultImageSource;
+                    }
+                }
+
+            }
+
+
+        }
+        /// <summary>
+        /// Passes the value back unchanged.
+        /// </summary>
+        public object ConvertBack(object value, System.Type targetType, object parameter, CultureInfo culture)
+        {
+            return value;
+        }
+
+    }
+
+}

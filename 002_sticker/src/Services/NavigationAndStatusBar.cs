@@ -1,0 +1,14 @@
+namespace sticker.Services
+{
+    /// <summary>
+    /// Platform measurements of system bars and safe-area padding.
+    /// </summary>
+    public interface NavigationAndStatusBar
+    {
+        double GetNavigationBarHeight();
+
+        double GetTopPadding();
+        double GetBottomPadding();
+
+    }
+}

@@ -1,0 +1,351 @@
+using SkiaSharp;
+using SkiaSharp.Views.Forms;
+using Syncfusion.SfRangeSlider.XForms;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using sticker.Services;
+using static SkiaSharp.Extended.Svg.SKSvg;
+using Syncfusion.SfListView.XForms;
+using sticker.Views.Controls;
+using FFImageLoading.Svg.Forms;
+using sticker.Extensions;
+using Newtonsoft.Json;
+using System.Runtime.CompilerServices;
+
+namespace sticker.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EditSticker : ContentPage, INotifyPropertyChanged
+    {
+        public EditSticker()
+        {
+            InitializeComponent();
+
+            canvasView.EnableTouchEvents = true;
+
+            canvasView.Touch += CanvasView_Touch;
+
+            canvasGrid.SizeChanged += CanvasGrid_SizeChanged;
+            rangeslider.ValueChanged += Rangeslider_ValueChanged;
+            points = new SKPoint[4];
+
+            borderPaint = new SKPaint()
+            {
+                Style = SKPaintStyle.Stroke,
+                Color = SKColors.Black,
+                StrokeWidth = borderThickness
+            };
+
+            textPaint = new SKPaint() {
+                Style = SKPaintStyle.Fill,
+                Color = TextColor.ToSKColor(),
+            };
+        }
+
+        int borderThickness = 2;
+
+        //Border Bounding Box 
+        public float borderWidth, borderHeight, borderLocationX, borderLocationY;
+
+        //Entry Text Input
+        public float entryHeight = 30;
+
+        string inputText;
+        public string InputText { get => inputText; set => inputText = value; }
+
+        //Load Image 
+        public byte[] LoadImageBytes;
+
+        public int count = 0;
+
+        // Canvas Editing
+        string line1, line2, line3;
+
+        SKPaint textPaint;
+
+        SKRect textBounds;
+
+        SKClipOperation skClipOperation = SKClipOperation.Difference;
+
+        SKMatrix skMatrix = new SKMatrix(1, 0, 0, 0, 1, 0, 0, 0, 1);
+
+        enum ClipMode { None, All, Difference };
+
+        SKSvgBitmap skSvg = new SKSvgBitmap();
+        SKBitmap skSvgBitmap;
+
+        SKCanvasView skCanvasView;
+        SKPicture skPicture;
+
+        struct TouchPoint
+        {
+            public int CornerIndex { get; set; }
+            public SKPoint Offset { get; set; }
+        }
+
+        //Image Display
+        float DisplayRatio_Width;
+        float DisplayRatio_Height;
+        float curr_width_CardView;
+        float curr_height_CardView;
+        public double deviceWidth;
+        public double deviceHeight;
+        float deviceRatio_Width;
+        float deviceRatio_Height;
+        float bitmapWidth;
+        float bitmapHeight;
+
+        void CanvasGrid_SizeChanged(object sender, EventArgs e)
+        {
+            curr_width_CardView = (float)canvasGrid.Width;
+            curr_height_CardView = (float)canvasGrid.Height;
+            CalculateRatios();
+            // The box is rebuilt from the new size, so any corner drag done before a resize is
+            // dropped.
+            InitializeStickerPoints();
+        }
+
+        SKMatrix rangesliderMatrix = new SKMatrix(1, 0, 0, 0, 1, 0, 0, 0, 1);
+
+        private void Rangeslider_ValueChanged(object sender, ValueEventArgs e)
+        {
+            if (currentStickerItem != null)
+            {
+                // Read the selected item's stored matrix back from its JSON form before it is
+                // combined.
+                Matrix3X3 s = JsonConvert.DeserializeObject<Matrix3X3>(strokerItemsCollection[SelectedItemIndex].Matrix);
+                rangesliderMatrix = SKMatrix.Concat(rangesliderMatrix, s.ToSKMatrix());
+                // The slider value is divided by the canvas size, so a value of 300 on a 600-wide
+                // canvas gives 0.5.
+                float scaleX = (float)e.Value / curr_width_CardView;
+                float scaleY = (float)e.Value / curr_height_CardView;
+                // count grows by one on every slider change, so the stored Scale is the ratio
+                // times the number of changes so far; with 0.5, the third change stores 1.5.
+                count += 1;
+                strokerItemsCollection[SelectedItemIndex].Scale = scaleX * count;
+                // The matrix is kept as JSON text and written back here after Scale is changed.
+                strokerItemsCollection[SelectedItemIndex].Matrix = JsonConvert.SerializeObject(strokerItemsCollection[SelectedItemIndex].SkMatrix.ToMatrix3X3());
+            }
+        }
+
+        void CalculateRatios()
+        {
+            deviceWidth = canvasView.Width;
+            deviceHeight = canvasView.Height;
+
+            int originalBitmapWidth = bitmap_org.Width;
+            int originalBitmapHeight = bitmap_org.Height;
+
+            // Both ratio pairs are original bitmap pixels per view unit. A 1200-pixel bitmap on a
+            // 600-wide grid gives 2. Zero sizes give infinity, and bitmap_org must already be
+            // loaded.
+            DisplayRatio_Width = (float)originalBitmapWidth / (float)curr_width_CardView;
+            DisplayRatio_Height = (float)originalBitmapHeight / (float)curr_height_CardView;
+            deviceRatio_Width = (float)originalBitmapWidth / (float)deviceWidth;
+            deviceRatio_Height = (float)originalBitmapHeight / (float)deviceHeight;
+        }
+
+        private void CanvasView_Touch(object sender, SKTouchEventArgs e)
+        {
+            if (currentStickerItem != null)
+            {
+                switch (e.ActionType)
+                {
+                    case SKTouchAction.Pressed:
+                        //determine which corner point has the closest bounding point
+                        var closestDistance = 1000f;
+                        var closestCornerIndex = -1;
+
+                        for (int i = 0; i < points.Length; i++)
+                        {
+                            var dist = GetDist(points[i].X, points[i].Y, e.Location.X, e.Location.Y);
+                            if (dist < closestDistance)
+                            {
+                                closestDistance = dist;
+                                closestCornerIndex = i;
+                            }
+                        }
+
+                        // Pressing within 50 units of a corner sets the slider to that corner's
+                        // index (0 to 3); otherwise the slider gets -1. Both fall below the
+                        // slider's XAML Minimum of 250.
+                        rangeslider.Value = (closestDistance < 50f) ? closestCornerIndex : -1;
+
+                        //if the closest distance is significa nt, we will allow dragging of that corner
+                        if (closestDistance < 50f)
+                        {
+                            dragCorner = closestCornerIndex;
+                        }
+                        //otherwise, we drag the entire border border and
+                        //here is where we will save the offset from center so that
+                        //we can move the position relative to the drag vs. having the
+                        //border bounding box snap to the center of the finger
+                        else
+
+                        {
+                            touches.Add(e.Id);
+                            // The first finger down sets the reference point for the drag deltas.
+                            // Later fingers join touches without moving that reference.
+                            if (touches.Count == 1)
+                            {
+                                prevTouchPoint = e.Location;
+                            }
+                        }
+                        break;
+                        
+                    case SKTouchAction.Moved:
+                        
+                        //this case means we are dragging a corner so recalculate and move only that corner
+                        if (dragCorner >= 0)
+                        {
+                            // The finger location is moved back by borderThickness (2) on both
+                            // axes, so dragging to (100, 50) puts the corner at (98, 48).
+                            points[dragCorner] = new SKPoint()
+                            {
+                                X = e.Location.X - borderThickness,
+                                Y = e.Location.Y - borderThickness
+                            };
+
+
+                            // Keeps the box a rectangle when one corner moves: its two neighbours
+                            // each take one of its coordinates. Corners run 0 top-left, 1
+                            // top-right, 2 bottom-right, 3 bottom-left, so 0 shares Y with 1 and X
+                            // with 3.
+                            switch (dragCorner)
+                            {
+                                case 0: points[1].Y = points[0].Y; points[3].X = points[0].X; break;
+                                case 1: points[0].Y = points[1].Y; points[2].X = points[1].X; break;
+                                case 2: points[3].Y = points[2].Y; points[1].X = points[2].X; break;
+                                case 3: points[2].Y = points[3].Y; points[0].X = points[3].X; break;
+
+                            }
+                        }
+                        //otherwise we are moving the entire box
+                        else
+                        {
+                            float scaleX = 0;
+                            float scaleY = 0;
+
+                            canvasView.InvalidateSurface();
+
+                            int i = touches.IndexOf(e.Id);
+                            // Only a single-finger drag yields a delta; with two or more fingers
+                            // down, scaleX and scaleY stay 0 and the translation below is a no-op.
+                            if (touches.Count == 1)
+                            {
+                                scaleX = e.Location.X - prevTouchPoint.X;
+                                scaleY = e.Location.Y - prevTouchPoint.Y;
+                            }
+                            // Updated on every move so the next delta is measured from here, not
+                            // from the press point.
+                            prevTouchPoint = e.Location;
+
+                            // The same delta goes both to the box through TouchAction and to the
+                            // selected item's stored translation, so the two move together.
+                            TouchAction(SKMatrix.CreateTranslation(scaleX, scaleY));
+
+                            if (currentStickerItem != null)
+                            {
+                                strokerItemsCollection[SelectedItemIndex].TranslationX = (float)(strokerItemsCollection[SelectedItemIndex].TranslationX + scaleX);
+                                strokerItemsCollection[SelectedItemIndex].TranslationY = (float)(strokerItemsCollection[SelectedItemIndex].TranslationY + scaleY);
+                            }
+                        }
+
+                        e.Handled = true;
+                        break;
+
+                    //reset our flag for corner dragging
+                    case SKTouchAction.Released:
+                        dragCorner = -1;
+                        // Only the lifted finger is removed, so a drag can carry on with another
+                        // finger. Cancel clears every finger at once.
+                        touches.Remove(e.Id);
+                        break;
+
+                    //reset all points when a gesture is cancelled
+                    case SKTouchAction.Cancelled:
+                        dragCorner = -1;
+                        touches.Clear();
+                        break;
+
+                }
+            }
+        }
+
+        //calculate the distance using the Pythogrean Theorem
+        float GetDist(float x1, float y1, float x2, float y2)
+        {
+            var a = x1 - x2;
+            var b = y1 - y2;
+            var c = Math.Sqrt(a * a + b * b);
+            return (float)c;
+        }
+
+        private void InitializeStickerPoints()
+        {
+            // Half the canvas on each axis, centred: a 400x300 canvas gives a 200x150 box with its
+            // top-left at (100, 75).
+            borderWidth = (float)curr_width_CardView / 2f;
+            borderHeight = (float)curr_height_CardView / 2f;
+            borderLocationX = ((float)curr_width_CardView - borderWidth) / 2f; //Horizontal Alignment
+            borderLocationY = ((float)curr_height_CardView - borderHeight) / 2f; //Vertical Alignment
+
+            points[0] = new SKPoint()
+            {
+                X = borderLocationX,
+                Y = borderLocationY,
+            };
+
+            points[1] = new SKPoint()
+            {
+                X = points[0].X + borderWidth,
+                Y = points[0].Y,
+            };
+
+            points[2] = new SKPoint()
+            {
+                X = points[0].X + borderWidth,
+                Y = points[0].Y + borderHeight
+            };
+
+            points[3] = new SKPoint()
+            {
+                X = points[0].X,
+                Y = points[0].Y + borderHeight
+            };
+        }
+
+        ContentView ninthView = new ContentView()
+        {
+            Content = new Label()
+            {
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill,
+                Text = "+",
+                Margin = new Thickness(8, 0, 8, 0),
+                FontSize = 25,
+                BackgroundColor = Color.FromHex("#B7B8B8"),
+                HorizontalTextAlignment = TextAlignment.Center,
+                VerticalTextAlignment = TextAlignment.Center
+            }
+        };
+
+        public void MainThread(Action action)
+        {
+            // Touch and slider events can arrive off the UI thread. The action is queued on the
+            // main thread only when needed; otherwise it runs now, at once.
+            var mainThread = Xamarin.Forms.Application.Current.Dispatcher;
+            if (mainThread.IsInvokeRequired)
+            {
+                mainThread.BeginInvokeOnMainThread(action);
+            }
+            else
+            {
+                action();
+            }
+        }
+    }
+}
