@@ -143,6 +143,7 @@ namespace sticker
             contentFileFunctions = new sticker.Helpers.ContentFileFunctions();
             photoFunctions = new sticker.Helpers.PhotoFunctions();
             serverConnection = new sticker.Helpers.ServerConnection();
+            gImageHttpClient = new HttpClient();
 
             MainPage = new NavigationPage(new MainPage());
         }

@@ -350,7 +350,7 @@ namespace sticker.Helpers
             SKBitmap stickerBitmap = SKBitmap.FromImage(e.Surface.Snapshot());
             // The page title selects tray mode. Tray icons are 96 by 96 PNG, and stickers are 512
             // by 512 WebP.
-            if (c.Title == "Sticker Tray Image")
+            if (c.Title == "WhatsApp Sticker Tray")
             {
                 SKImageInfo stickerInfoTray = new SKImageInfo(96, 96);
                 stickerBitmap = stickerBitmap.Resize(stickerInfoTray, SKFilterQuality.None);

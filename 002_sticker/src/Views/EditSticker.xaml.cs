@@ -14,6 +14,10 @@ using FFImageLoading.Svg.Forms;
 using sticker.Extensions;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
+using System.IO;
+using sticker.Helpers;
+using sticker.Models;
+using sticker.ViewModels;
 
 namespace sticker.Views
 {
@@ -45,6 +49,87 @@ namespace sticker.Views
             };
         }
 
+        public EditSticker(Stream imageStream = null, string title = null, Sticker sticker = null, StickerPack stickerPack = null, bool isFrame = false) : this()
+        {
+        }
+
+        public ViewModelEditSticker v;
+        public EditStickerCommonFunctions CommonFunctions;
+        public List<CanvasItem> CanvasItems = new List<CanvasItem>();
+        public int mClickedCanvasItemIndex;
+        public SKSize desiredSize;
+        public List<SKPath> completedPaths = new List<SKPath>();
+        public Dictionary<long, SKPath> inProgressPaths = new Dictionary<long, SKPath>();
+        public List<SKPath> completedPathsCurrentStack = new List<SKPath>();
+        public SKPath clipPath;
+        public CroppingRectangle croppingRect;
+        public SKMatrix inverseBitmapMatrix;
+        public StickerPack stickerPack;
+        public Sticker sticker;
+
+        SKPoint[] points;
+        SKPaint borderPaint;
+        Color TextColor = Color.Black;
+        List<StrokerItem> strokerItemsCollection = new List<StrokerItem>();
+        int SelectedItemIndex;
+        StrokerItem currentStickerItem;
+        SKBitmap bitmap_org;
+        int dragCorner = -1;
+        List<long> touches = new List<long>();
+        SKPoint prevTouchPoint;
+
+        public void ReDrawAllCanvasItems()
+        {
+        }
+
+        public void CloseAddItemsPopUp()
+        {
+        }
+
+        public void ShowAddTextPopUp()
+        {
+        }
+
+        public void InvalidateRecCrop()
+        {
+        }
+
+        public void InvalidateCropDone()
+        {
+        }
+
+        void TouchAction(SKMatrix matrix)
+        {
+        }
+
+        void OnCanvasViewPaintSurface(object sender, SKPaintSurfaceEventArgs e)
+        {
+        }
+
+        void Entry_Unfocused(object sender, FocusEventArgs e)
+        {
+        }
+
+        void EntryText_TextChanged(object sender, TextChangedEventArgs e)
+        {
+        }
+
+        void EntryText_Focused(object sender, FocusEventArgs e)
+        {
+        }
+
+        void fontsview_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+        }
+
+        void OnEraserButtonClicked(object sender, EventArgs e)
+        {
+        }
+
+        void OnAddButtonClicked(object sender, EventArgs e)
+        {
+        }
+
         int borderThickness = 2;
 
         //Border Bounding Box 
@@ -66,7 +151,7 @@ namespace sticker.Views
 
         SKPaint textPaint;
 
-        SKRect textBounds;
+        public SKRect textBounds;
 
         SKClipOperation skClipOperation = SKClipOperation.Difference;
 

@@ -1,4 +1,5 @@
 using FFImageLoading;
+using MvvmHelpers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using sticker.CommandHelpers;
