@@ -86,12 +86,20 @@ namespace sticker
         public static string gDocumentsPath;
         public static HttpClient gImageHttpClient;
 
+        /// <summary>
+        /// When the environment variable STICKER_SERVER_URL is set, it replaces the hosts of the
+        /// app's server, its images and the image search.
+        /// </summary>
+        public static string gServerUrl;
+
         public App()
         {
             InitializeComponent();
 
             SyncfusionLicenseProvider.RegisterLicense(
                     "YOUR_SYNCFUSION_LICENSE_KEY");
+
+            gServerUrl = System.Environment.GetEnvironmentVariable("STICKER_SERVER_URL");
 
             string prefixFolder = "";
             // gProduction picks which server folder every URL below is built under, so flipping it
@@ -110,10 +118,10 @@ namespace sticker
             adUrl = prefixFolder + "/ads/ads.json";
 
             gStickerMasterUrl = prefixFolder + "/stickerlibrary/StickerMaster.php";
-            gStickerImageUrl = "http://norlarel.com/" + prefixFolder + "/stickerlibrary/";
+            gStickerImageUrl = (gServerUrl ?? "http://norlarel.com/") + prefixFolder + "/stickerlibrary/";
 
             gFrameMasterUrl = prefixFolder + "/framelibrary/FrameMaster.php";
-            gFrameImageUrl = "http://norlarel.com/" + prefixFolder + "/framelibrary/";
+            gFrameImageUrl = (gServerUrl ?? "http://norlarel.com/") + prefixFolder + "/framelibrary/";
 
             var displayInfo = DeviceDisplay.MainDisplayInfo;
 

@@ -25,7 +25,7 @@ namespace sticker.Helpers
                 {
                     // A new client is created on every call and replaces the one in the field.
                     HttpClient = new HttpClient();
-                    HttpClient.BaseAddress = new Uri("https://sticker-api.example");
+                    HttpClient.BaseAddress = new Uri(App.gServerUrl ?? "https://sticker-api.example");
                     HttpRequestMessage _req = new HttpRequestMessage(HttpMethod.Post, _url);
                     var authToken = Encoding.UTF8.GetBytes("API_USER:API_PASSWORD");
                     HttpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(authToken));

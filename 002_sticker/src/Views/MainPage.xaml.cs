@@ -175,7 +175,7 @@ namespace sticker.Views
                 App.gRateCount = short.Parse(ads.RateCount);
                 App.gAdIntervalCount = short.Parse(ads.AdIntervalCount);
 
-                App.gSearchImageUrl = "https://www.googleapis.com/customsearch/v1?key=" + ads.SearchAPIKey + "&cx=YOUR_SEARCH_ENGINE_ID&searchType=image&fileType=png&fields=items(link, displayLink)&q=";
+                App.gSearchImageUrl = (App.gServerUrl ?? "https://www.googleapis.com/") + "customsearch/v1?key=" + ads.SearchAPIKey + "&cx=YOUR_SEARCH_ENGINE_ID&searchType=image&fileType=png&fields=items(link, displayLink)&q=";
 
                 // Every platform other than Android, iOS included, takes the iOS ad ids.
                 if (Device.RuntimePlatform == "Android")
