@@ -370,6 +370,7 @@ namespace sticker.Droid
         }
     }
 
+    [Android.App.Application]
     public class MainApplication : Android.App.Application
     {
         /// <summary>

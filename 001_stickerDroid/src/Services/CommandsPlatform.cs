@@ -12,7 +12,11 @@ using Xamarin.Forms.Platform.Android;
 using AColor = Android.Graphics.Color;
 
 using Color = Xamarin.Forms.Color;
+using Rect = Android.Graphics.Rect;
 using sticker.Resx;
+
+[assembly: ResolutionGroupName("XamarinDocs")]
+[assembly: ExportEffect(typeof(sticker.Droid.Services.CommandsPlatform), "Commands")]
 
 namespace sticker.Droid.Services
 {
@@ -356,3 +360,18 @@ namespace sticker.Droid.Services
         }
     }
 }
+
+namespace sticker.Droid.Services
+{
+    /// <summary>
+    /// Keeps nothing for the effects, so there is nothing to forget.
+    /// </summary>
+    static class ViewOverlayCollector
+    {
+        public static void TryDelete(ViewGroup group, object instance)
+        {
+        }
+    }
+}
+
+namespace sticker.Resx { }

@@ -11,6 +11,8 @@ using Plugin.CurrentActivity;
 using sticker.Services;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(sticker.Droid.Services.NavigationAndStatusBar_Android))]
+
 namespace sticker.Droid.Services
 {
     public class NavigationAndStatusBar_Android : NavigationAndStatusBar
