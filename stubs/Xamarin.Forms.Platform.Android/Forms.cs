@@ -189,12 +189,11 @@ namespace Xamarin.Forms.Platform.Android
         public bool HasQuit { get; private set; }
 
         /// <summary>
-        /// Makes the calling thread the UI thread.
+        /// Makes the calling thread the UI thread, with a new queue.
         /// </summary>
         public static void Prepare()
         {
-            if (Main == null || !Main.IsCurrentThread)
-                Main = new Looper();
+            Main = new Looper();
             SetSynchronizationContext(Main);
         }
 
