@@ -149,7 +149,7 @@ namespace Xamarin.Forms
                 using (var paint = new SKPaint { TextSize = (float)fontSize })
                 {
                     var width = paint.MeasureText(text ?? "") + 2 * padding;
-                    var lines = Math.Max(1, Math.Ceiling(width / widthConstraint));
+                    var lines = widthConstraint > 0 ? Math.Max(1, Math.Ceiling(width / widthConstraint)) : 1;
                     var size = new Size(Math.Min(width, widthConstraint), Math.Max(minimum, lines * fontSize * 1.2 + padding));
                     return new SizeRequest(size, new Size(Math.Min(width, fontSize), size.Height));
                 }

@@ -256,7 +256,7 @@ public class Phone
     /// </summary>
     IEnumerable<Element> Visible(Element element)
     {
-        if (element is VisualElement visual && !visual.IsVisible)
+        if (element is VisualElement visual && !Shown(visual))
             yield break;
         yield return element;
         foreach (var child in Platform.Rows(element).Concat(element is ListView ? Enumerable.Empty<Element>() : element.LogicalChildren))
@@ -329,7 +329,7 @@ public class Phone
                 if (list is ListView listView)
                     listView.NotifyRowTapped(items.IndexOf(item), (Cell)item);
                 else
-                    Tap(item);
+                    Tap(Visible(item).FirstOrDefault(e => e is XButton || e is XView view && view.GestureRecognizers.Count > 0) ?? item);
                 return;
             }
             list = Visible(item).Skip(1).First(IsList);
@@ -362,9 +362,14 @@ public class Phone
         return text.ToString();
     }
 
+    /// <summary>
+    /// Visible and not moved off the screen.
+    /// </summary>
+    static bool Shown(VisualElement visual) => visual.IsVisible && Math.Abs(visual.TranslationX) < Device.Info.ScaledScreenSize.Width;
+
     void Describe(Element element, string indent, TextWriter text)
     {
-        if (element is VisualElement visual && !visual.IsVisible)
+        if (element is VisualElement visual && !Shown(visual))
             return;
         var line = DescribeOne(element);
         if (line != null)
@@ -377,6 +382,8 @@ public class Phone
         if (element is SfButton)
             return;
         var items = IsList(element) ? Items(element) : null;
+        if (items != null && element.StyleId != null)
+            text.WriteLine(indent + "list " + element.StyleId + ":");
         foreach (var child in items ?? element.LogicalChildren.ToList())
         {
             if (items != null)
@@ -393,9 +400,13 @@ public class Phone
                 return null;
             case Page page:
                 return "== " + page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : " '" + page.Title + "'") + " ==";
+            case XButton button when string.IsNullOrEmpty(button.Text):
+                return "[" + button.BackgroundColor.ToHex() + "]";
             case XButton _:
             case SfButton _:
                 return "[" + TextOf(element) + "]";
+            case Frame frame when frame.Content == null:
+                return "(frame)";
             case Label label:
                 // Icon font glyphs lie in the private use area and show nothing as text.
                 return string.IsNullOrEmpty(label.Text) || label.Text.All(c => c >= '\ue000' && c <= '\uf8ff') ? null : "\"" + label.Text + "\"";

@@ -15,6 +15,8 @@ using sticker.Extensions;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using System.IO;
+using System.Linq;
+using sticker.CommandHelpers;
 using sticker.Helpers;
 using sticker.Models;
 using sticker.ViewModels;
@@ -49,12 +51,84 @@ namespace sticker.Views
             };
         }
 
+        /// <summary>
+        /// The editor on a photo or frame from imageStream, or on a blank board without one. With
+        /// a sticker or a pack, saving writes that sticker, or the pack's tray when the title is
+        /// "WhatsApp Sticker Tray", instead of sharing the picture.
+        /// </summary>
         public EditSticker(Stream imageStream = null, string title = null, Sticker sticker = null, StickerPack stickerPack = null, bool isFrame = false) : this()
         {
+            v = new ViewModelEditSticker();
+            BindingContext = v;
+            CommonFunctions = new EditStickerCommonFunctions(this);
+            TextFunctions = new EditStickerTextFunctions(this);
+            CropFunctions = new EditStickerCropFunctions(this);
+            HandDrawFunctions = new EditStickerHandDrawFunctions(this);
+            AddItemFunctions = new EditStickerAddItemFunctions(this);
+            PaintFunctions = new EditStickerPaintFunctions(this);
+
+            Title = title;
+            this.sticker = sticker;
+            this.stickerPack = stickerPack;
+            if (imageStream != null)
+            {
+                var image = new MemoryStream();
+                imageStream.CopyTo(image);
+                baseImage = image.ToArray();
+            }
+
+            v.BtnMainReset = new Command(CommonFunctions.Reset);
+            v.BtnMainCrop = new Command(CropFunctions.MainCropping);
+            v.BtnMainDraw = new Command(HandDrawFunctions.MainHandDraw);
+            v.BtnMainText = new Command(v.DisplayTextIcons);
+            v.BtnMainAdd = new Command(ShowAddItemsPopUp);
+            v.BtnCropFree = new Command(CropFunctions.FreeCropping);
+            v.BtnCropSquare = new Command(CropFunctions.RectCropping);
+            v.BtnCropCancel = new Command(CropFunctions.CroppingCancel);
+            v.BtnCropDone = new Command(CropFunctions.CroppingDone);
+            v.BtnHandDrawSize = new Command(HandDrawFunctions.Size);
+            v.BtnHandDrawColor = new Command(HandDrawFunctions.Color);
+            v.BtnHandDrawClear = new Command(HandDrawFunctions.Clear);
+            v.BtnHandDrawDone = new Command(HandDrawFunctions.Done);
+            v.BtnTextAdd = new Command(TextFunctions.Add);
+            v.BtnTextFont = new Command(TextFunctions.Font);
+            v.BtnTextColor = new Command(TextFunctions.Color);
+            v.BtnTextDone = new Command(TextFunctions.Done);
+            v.FontSelectCommand = new Command<Fonts>(TextFunctions.FontTapped);
+            v.TextColorSelectCommand = new Command<TextColors>(TextFunctions.ColorTapped);
+            v.BtnPhotos = new AsyncCommand(AddItemFunctions.Photo);
+            v.BtnCamera = new AsyncCommand(AddItemFunctions.Camera);
+            v.BtnEmojis = new Command(AddItemFunctions.Emojis);
+            v.BtnFrames = new Command(AddItemFunctions.Frames);
+            v.BtnQuotes = new Command(AddItemFunctions.Dialogues);
+            v.BtnSearch = new Command(AddItemFunctions.SearchImages);
+            v.BtnCancel = new Command(CloseAddItemsPopUp);
+            v.InputTextPopUpOKCommand = new Command(AddOrUpdateText);
+            v.InputTextPopUpCancelCommand = new Command(() =>
+            {
+                v.bEnteredText = string.Empty;
+                EntryText.Unfocus();
+            });
+            v.BtnSaveAndShare = new Command(() => Repaint(sticker != null || stickerPack != null ? "savesticker" : "savephoto"));
+            v.BtnBack = new AsyncCommand(() => Navigation.PushModalAsync(new EditStickerConfirmation(this)));
+            v.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(v.bSliderValue))
+                    Paints.HandDrawPaint.StrokeWidth = (float)v.bSliderValue;
+            };
         }
 
         public ViewModelEditSticker v;
         public EditStickerCommonFunctions CommonFunctions;
+        EditStickerTextFunctions TextFunctions;
+        EditStickerCropFunctions CropFunctions;
+        EditStickerHandDrawFunctions HandDrawFunctions;
+        EditStickerAddItemFunctions AddItemFunctions;
+        EditStickerPaintFunctions PaintFunctions;
+        byte[] baseImage;
+        string paintMode = "redrawallobjects";
+        enum TouchMode { None, Drag, Scale, Rotate };
+        TouchMode touchMode;
         public List<CanvasItem> CanvasItems = new List<CanvasItem>();
         public int mClickedCanvasItemIndex;
         public SKSize desiredSize;
@@ -73,62 +147,239 @@ namespace sticker.Views
         List<StrokerItem> strokerItemsCollection = new List<StrokerItem>();
         int SelectedItemIndex;
         StrokerItem currentStickerItem;
-        SKBitmap bitmap_org;
+        SKBitmap bitmap_org = new SKBitmap();
         int dragCorner = -1;
         List<long> touches = new List<long>();
         SKPoint prevTouchPoint;
 
-        public void ReDrawAllCanvasItems()
+        /// <summary>
+        /// The next paint of the canvas draws in mode.
+        /// </summary>
+        void Repaint(string mode)
         {
+            paintMode = mode;
+            canvasView.InvalidateSurface();
         }
 
-        public void CloseAddItemsPopUp()
-        {
-        }
+        public void ReDrawAllCanvasItems() => Repaint("redrawallobjects");
+        public void InvalidateRecCrop() => Repaint("rectclip");
+        public void InvalidateCropDone() => Repaint("clip");
+        public void CloseAddItemsPopUp() => AddItemsContentView.IsVisible = false;
+        void ShowAddItemsPopUp() => AddItemsContentView.IsVisible = true;
+        public void ShowAddTextPopUp() => EntryText.Focus();
 
-        public void ShowAddTextPopUp()
-        {
-        }
-
-        public void InvalidateRecCrop()
-        {
-        }
-
-        public void InvalidateCropDone()
-        {
-        }
-
+        /// <summary>
+        /// Moves the prototype's box.
+        /// </summary>
         void TouchAction(SKMatrix matrix)
         {
+            for (int i = 0; i < points.Length; i++)
+                points[i] = matrix.MapPoint(points[i]);
         }
 
+        /// <summary>
+        /// The canvas's size in pixels is the size of the work: the base item is made when it is
+        /// first known.
+        /// </summary>
         void OnCanvasViewPaintSurface(object sender, SKPaintSurfaceEventArgs e)
         {
+            if (desiredSize != e.Info.Size)
+            {
+                desiredSize = e.Info.Size;
+                v.bCanvasHeight = App.gCanvasHeight = desiredSize.Height;
+                if (CanvasItems.Count == 0)
+                    AddBaseItem();
+            }
+            var mode = paintMode;
+            paintMode = "redrawallobjects";
+            PaintFunctions.OnCanvasViewPaintSurface(sender, e, mode);
+        }
+
+        /// <summary>
+        /// Item 0: the photo or frame, fitted to the canvas (an SVG frame drawn as SVG), or a white
+        /// board.
+        /// </summary>
+        void AddBaseItem()
+        {
+            if (baseImage == null)
+            {
+                CanvasItems.Add(new CanvasItem { type = "default", matrix = SKMatrix.CreateIdentity(), rect = new SKRect(0, 0, desiredSize.Width, desiredSize.Height) });
+                return;
+            }
+            using (var codec = SKCodec.Create(new MemoryStream(baseImage)))
+            {
+                if (codec == null)
+                {
+                    CanvasItems.Add(ImageFunctions.resizeSVGCanvasItem(baseImage, (int)desiredSize.Width, (int)desiredSize.Height));
+                    return;
+                }
+            }
+            bitmap_org = ImageFunctions.getReSizedBitmap((int)App.gWindowWidth, (int)v.bCanvasHeight, baseImage);
+            CanvasItems.Add(ImageFunctions.getBitmapCanvasItem(bitmap_org, v.bCanvasHeight));
+        }
+
+        /// <summary>
+        /// Adds a text item, or changes the selected one, to the text entered.
+        /// </summary>
+        void AddOrUpdateText()
+        {
+            if (mClickedCanvasItemIndex > 0 && CanvasItems[mClickedCanvasItemIndex].type == "text")
+            {
+                var item = CanvasItems[mClickedCanvasItemIndex];
+                item.text = v.bEnteredText;
+                item.paint.MeasureText(item.text, ref textBounds);
+                item.rect = new SKRect(0, 0, textBounds.Width, item.paint.TextSize * 2);
+            }
+            else
+            {
+                CommonFunctions.addBitMapText(v.bEnteredText, 0, 0, true);
+                mClickedCanvasItemIndex = CanvasItems.Count - 1;
+            }
+            v.bEnteredText = string.Empty;
+            ReDrawAllCanvasItems();
         }
 
         void Entry_Unfocused(object sender, FocusEventArgs e)
         {
+            if (v.bEnteredText.Length > 0)
+                AddOrUpdateText();
         }
 
         void EntryText_TextChanged(object sender, TextChangedEventArgs e)
         {
+            v.bEnteredText = e.NewTextValue ?? string.Empty;
         }
 
         void EntryText_Focused(object sender, FocusEventArgs e)
         {
+            v.bEnteredText = EntryText.Text ?? string.Empty;
         }
 
         void fontsview_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.CurrentSelection.FirstOrDefault() is Fonts font)
+                TextFunctions.FontTapped(font);
         }
 
         void OnEraserButtonClicked(object sender, EventArgs e)
         {
+            CommonFunctions.Delete();
         }
 
         void OnAddButtonClicked(object sender, EventArgs e)
         {
+            ShowAddItemsPopUp();
         }
+
+        protected override bool OnBackButtonPressed()
+        {
+            v.BtnBack.Execute(null);
+            return true;
+        }
+
+        /// <summary>
+        /// A finger on the canvas: it draws in hand-draw mode and free-hand crop, moves a corner of
+        /// the rectangle crop, or else works the items: the selected item's icons delete, scale
+        /// or rotate it, a press on an item selects and drags the topmost one, on nothing it
+        /// clears the selection.
+        /// </summary>
+        void TouchCanvas(SKTouchEventArgs e)
+        {
+            var point = e.Location;
+            e.Handled = true;
+            if ((int)v.bHandDrawingX == 0 || ((int)v.bCroppingX == 0 && v.bFreeCropping))
+            {
+                if (e.ActionType == SKTouchAction.Pressed)
+                {
+                    inProgressPaths[e.Id] = new SKPath();
+                    inProgressPaths[e.Id].MoveTo(point);
+                }
+                else if (inProgressPaths.TryGetValue(e.Id, out var path))
+                {
+                    path.LineTo(point);
+                    if (e.ActionType != SKTouchAction.Moved)
+                    {
+                        inProgressPaths.Remove(e.Id);
+                        if (e.ActionType == SKTouchAction.Released)
+                            completedPaths.Add(path);
+                    }
+                }
+                Repaint("handdraw");
+                return;
+            }
+            if ((int)v.bCroppingX == 0 && v.bRectCropping)
+            {
+                if (e.ActionType == SKTouchAction.Pressed)
+                    dragCorner = croppingRect.HitTest(inverseBitmapMatrix.MapPoint(point), 50);
+                else if (e.ActionType == SKTouchAction.Moved && dragCorner >= 0)
+                    croppingRect.MoveCorner(dragCorner, inverseBitmapMatrix.MapPoint(point));
+                else
+                    dragCorner = -1;
+                InvalidateRecCrop();
+                return;
+            }
+            switch (e.ActionType)
+            {
+                case SKTouchAction.Pressed:
+                    touchMode = TouchMode.None;
+                    if (mClickedCanvasItemIndex > 0)
+                    {
+                        var selected = CanvasItems[mClickedCanvasItemIndex];
+                        var rect = selected.rect;
+                        if (IsNear(selected.matrix.MapPoint(rect.Left, rect.Top), point))
+                        {
+                            CommonFunctions.Delete();
+                            return;
+                        }
+                        touchMode = IsNear(selected.matrix.MapPoint(rect.Left, rect.Bottom), point) ? TouchMode.Scale
+                            : IsNear(selected.matrix.MapPoint(rect.Right, rect.Bottom), point) ? TouchMode.Rotate : TouchMode.None;
+                    }
+                    if (touchMode == TouchMode.None)
+                    {
+                        mClickedCanvasItemIndex = 0;
+                        for (int i = CanvasItems.Count - 1; i > 0 && mClickedCanvasItemIndex == 0; i--)
+                        {
+                            if (CanvasItems[i].matrix.TryInvert(out var inverse) && CanvasItems[i].rect.Contains(inverse.MapPoint(point)))
+                                mClickedCanvasItemIndex = i;
+                        }
+                        v.bSelection = mClickedCanvasItemIndex > 0;
+                        touchMode = v.bSelection ? TouchMode.Drag : TouchMode.None;
+                    }
+                    prevTouchPoint = point;
+                    break;
+                case SKTouchAction.Moved:
+                    if (touchMode == TouchMode.None)
+                        return;
+                    var item = CanvasItems[mClickedCanvasItemIndex];
+                    var centre = item.matrix.MapPoint(item.rect.MidX, item.rect.MidY);
+                    if (touchMode == TouchMode.Drag)
+                    {
+                        item.matrix = item.matrix.PostConcat(SKMatrix.CreateTranslation(point.X - prevTouchPoint.X, point.Y - prevTouchPoint.Y));
+                    }
+                    else if (touchMode == TouchMode.Scale)
+                    {
+                        var scale = GetDist(centre.X, centre.Y, point.X, point.Y) / GetDist(centre.X, centre.Y, prevTouchPoint.X, prevTouchPoint.Y);
+                        item.matrix = item.matrix.PostConcat(SKMatrix.CreateScale(scale, scale, centre.X, centre.Y));
+                    }
+                    else
+                    {
+                        var degrees = (float)((Math.Atan2(point.Y - centre.Y, point.X - centre.X) - Math.Atan2(prevTouchPoint.Y - centre.Y, prevTouchPoint.X - centre.X)) * 180 / Math.PI);
+                        item.matrix = item.matrix.PostConcat(SKMatrix.CreateRotationDegrees(degrees, centre.X, centre.Y));
+                        item.angle += degrees;
+                    }
+                    prevTouchPoint = point;
+                    break;
+                default:
+                    touchMode = TouchMode.None;
+                    return;
+            }
+            ReDrawAllCanvasItems();
+        }
+
+        /// <summary>
+        /// Whether point lies on the 40 by 40 icon centred on corner.
+        /// </summary>
+        bool IsNear(SKPoint corner, SKPoint point) => Math.Abs(corner.X - point.X) <= 20 && Math.Abs(corner.Y - point.Y) <= 20;
 
         int borderThickness = 2;
 
@@ -357,6 +608,10 @@ namespace sticker.Views
                         break;
 
                 }
+            }
+            else
+            {
+                TouchCanvas(e);
             }
         }
 

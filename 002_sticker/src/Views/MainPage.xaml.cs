@@ -101,7 +101,7 @@ namespace sticker.Views
 
         public void BlankBoard()
         {
-            Navigation.PushAsync(new EditSticker());
+            Navigation.PushAsync(new EditSticker(imageStream: null));
         }
         public void FrameBoard()
         {
