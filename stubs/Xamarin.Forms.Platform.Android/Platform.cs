@@ -134,6 +134,8 @@ namespace Xamarin.Forms.Platform.Android
                     }
                 }
             }
+            if (element is Page page && NavigationPage.GetTitleView(page) is View title)
+                Enable(title);
             foreach (var child in Rows(element).Concat(element.LogicalChildren).ToList())
                 Enable(child);
         }

@@ -258,18 +258,34 @@ public class Phone
     {
         if (element is VisualElement visual && !Shown(visual))
             yield break;
+        if (element is NavigationPage navigation)
+            element = navigation.CurrentPage;
         yield return element;
-        foreach (var child in Platform.Rows(element).Concat(element is ListView ? Enumerable.Empty<Element>() : element.LogicalChildren))
+        foreach (var child in Platform.Rows(element).Concat(element is ListView ? Enumerable.Empty<Element>() : Children(element)))
             foreach (var shown in Visible(child))
                 yield return shown;
     }
+
+    /// <summary>
+    /// An element's children, with a page's title view in its navigation bar first.
+    /// </summary>
+    static IEnumerable<Element> Children(Element element)
+    {
+        var title = element is Page page ? NavigationPage.GetTitleView(page) : null;
+        return title == null ? element.LogicalChildren : new Element[] { title }.Concat(element.LogicalChildren);
+    }
+
+    /// <summary>
+    /// Text drawn with an icon font (private use characters) is shown as icon:CODE.
+    /// </summary>
+    static string Icon(string text) => !string.IsNullOrEmpty(text) && text.All(c => c >= '\ue000' && c <= '\uf8ff') ? "icon:" + string.Concat(text.Select(c => ((int)c).ToString("x"))) : text;
 
     static string TextOf(Element element)
     {
         switch (element)
         {
-            case XButton button: return button.Text;
-            case SfButton sfButton: return sfButton.Text;
+            case XButton button: return Icon(button.Text);
+            case SfButton sfButton: return Icon(sfButton.Text);
             case Label label: return label.Text;
             case TextCell cell: return cell.Text;
             default: return null;
@@ -384,7 +400,7 @@ public class Phone
         var items = IsList(element) ? Items(element) : null;
         if (items != null && element.StyleId != null)
             text.WriteLine(indent + "list " + element.StyleId + ":");
-        foreach (var child in items ?? element.LogicalChildren.ToList())
+        foreach (var child in items ?? Children(element).ToList())
         {
             if (items != null)
                 text.WriteLine(indent + "  item " + items.IndexOf(child) + ":");

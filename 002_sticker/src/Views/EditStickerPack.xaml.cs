@@ -442,9 +442,8 @@ namespace sticker.Views {
 
                 SKBitmap _bitmap;
 
-                // Tray images and stickers are written in different formats. SVG trays become a
-                // 96x96 PNG, raster trays become a 512x512 PNG, and every sticker becomes a
-                // 512x512 WebP.
+                // Tray images and stickers are written in different formats. Every tray becomes
+                // a 96x96 PNG, and every sticker becomes a 512x512 WebP.
                 if (_tray) {
 
                     if (bEditStickerPack.isSVG) {
@@ -475,10 +474,10 @@ namespace sticker.Views {
                         _canvas.DrawPicture(_skSvg.Picture);
 
                     } else {
-                        // Raster images are stretched to 512x512 with no aspect-ratio correction
+                        // Raster images are stretched to 96x96 with no aspect-ratio correction
                         // and no filtering.
                         _bitmap = SKBitmap.Decode(_byte);
-                        SKImageInfo _info = new SKImageInfo(512, 512);
+                        SKImageInfo _info = new SKImageInfo(96, 96);
                         _bitmap = _bitmap.Resize(_info, SKFilterQuality.None);
                     }
 
