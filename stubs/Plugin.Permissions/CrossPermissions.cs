@@ -1,7 +1,7 @@
-// Stand-in for Plugin.Permissions (v3 API), which the package registry does not serve. A permission
-// is Denied until asked; a request asks the person through one settable source, Device, and keeps
-// the answer (without a source every request is denied). Opening the app settings is reported on
-// the console.
+// Stand-in for Plugin.Permissions (v3 API), which the package registry does not serve. The phone
+// keeps the permissions and asks the person, through one settable source, Device: given a
+// permission and whether to ask for it, it answers its status (without a source every permission
+// is denied). Opening the app settings is reported on the console.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -13,25 +13,20 @@ namespace Plugin.Permissions
     {
         public static IPermissions Current { get; } = new PermissionsImplementation();
 
-        public static Func<Permission, Task<PermissionStatus>> Device { get; set; }
+        public static Func<Permission, bool, Task<PermissionStatus>> Device { get; set; }
 
         class PermissionsImplementation : IPermissions
         {
-            readonly Dictionary<Permission, PermissionStatus> statuses = new Dictionary<Permission, PermissionStatus>();
-
             public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
             {
-                return Task.FromResult(statuses.TryGetValue(permission, out var status) ? status : PermissionStatus.Denied);
+                return Device == null ? Task.FromResult(PermissionStatus.Denied) : Device(permission, false);
             }
 
             public async Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions)
             {
                 var results = new Dictionary<Permission, PermissionStatus>();
                 foreach (var permission in permissions)
-                {
-                    statuses[permission] = Device == null ? PermissionStatus.Denied : await Device(permission);
-                    results[permission] = statuses[permission];
-                }
+                    results[permission] = Device == null ? PermissionStatus.Denied : await Device(permission, true);
                 return results;
             }
 

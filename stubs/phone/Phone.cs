@@ -29,6 +29,7 @@ public class Phone
     readonly TextWriter output;
     readonly Dictionary<string, ContentProvider> providers = new Dictionary<string, ContentProvider>();
     readonly List<(string what, TaskCompletionSource<string> answer)> requests = new List<(string, TaskCompletionSource<string>)>();
+    readonly Dictionary<Permission, PermissionStatus> permissions = new Dictionary<Permission, PermissionStatus>();
 
     Phone(TextWriter output)
     {
@@ -57,8 +58,12 @@ public class Phone
         Context.Device = phone.OnIntent;
         Xamarin.Facebook.Ads.InterstitialAd.Shown += ad => output.WriteLine("Interstitial ad shown (test ad, placement " + ad.PlacementId + ")");
         CrossMedia.Device = camera => phone.Ask(camera ? "camera: pick FILE or cancel" : "gallery: pick FILE or cancel");
-        CrossPermissions.Device = async permission =>
-            await phone.Ask("permission " + permission + ": allow or deny") == "allow" ? PermissionStatus.Granted : PermissionStatus.Denied;
+        CrossPermissions.Device = async (permission, ask) =>
+        {
+            if (ask)
+                phone.permissions[permission] = await phone.Ask("permission " + permission + ": allow or deny") == "allow" ? PermissionStatus.Granted : PermissionStatus.Denied;
+            return phone.permissions.TryGetValue(permission, out var status) ? status : PermissionStatus.Denied;
+        };
 
         var app = typeof(sticker.Droid.MainActivity).Assembly.GetTypes();
         var application = (Android.App.Application)Activator.CreateInstance(app.Single(t => t.GetCustomAttribute<ApplicationAttribute>() != null),
@@ -187,6 +192,10 @@ public class Phone
                 break;
             case "select":
                 Select(rest.Split(' '));
+                break;
+            case "slide":
+                var (slider, value) = Split(rest);
+                (Visible(Platform.TopPage).OfType<Slider>().FirstOrDefault(e => e.StyleId == slider) ?? throw new InvalidOperationException("no slider " + slider)).Value = double.Parse(value);
                 break;
             case "touch":
                 var (action, at) = Split(rest);
@@ -329,17 +338,22 @@ public class Phone
     }
 
     /// <summary>
-    /// select LIST INDEX [INDEX...]: the item at INDEX of the list named LIST (its x:Name), then
-    /// of the first list within that item, and so on.
+    /// select [LIST] INDEX [INDEX...]: the item at INDEX of the list named LIST (its x:Name; the
+    /// first list without it), then of the first list within that item, and so on.
     /// </summary>
     void Select(string[] path)
     {
-        Element list = Visible(Platform.TopPage).FirstOrDefault(e => e.StyleId == path[0] && IsList(e))
+        if (int.TryParse(path[0], out _))
+            path = new string[] { null }.Concat(path).ToArray();
+        Element list = Visible(Platform.TopPage).FirstOrDefault(e => (path[0] == null || e.StyleId == path[0]) && IsList(e))
             ?? throw new InvalidOperationException("no list " + path[0]);
         for (int i = 1; ; i++)
         {
             var items = Items(list);
-            var item = items[int.Parse(path[i])];
+            var index = int.Parse(path[i]);
+            if (index < 0 || index >= items.Count)
+                throw new InvalidOperationException("the list has " + items.Count + " items");
+            var item = items[index];
             if (i == path.Length - 1)
             {
                 if (list is ListView listView)
@@ -433,7 +447,9 @@ public class Phone
             case CachedImage image:
                 return "image " + SourceOf(image.Source) + (image.Bitmap == null ? " (not loaded)" : " " + image.Bitmap.Width + "x" + image.Bitmap.Height);
             case SKCanvasView canvas:
-                return "canvas " + canvas.Width + "x" + canvas.Height;
+                return "canvas " + canvas.Width * Device.Info.ScalingFactor + "x" + canvas.Height * Device.Info.ScalingFactor + " px";
+            case Slider slider:
+                return "slider " + slider.StyleId + ": " + slider.Value + " (" + slider.Minimum + " to " + slider.Maximum + ")";
             case ActivityIndicator busy:
                 return busy.IsRunning ? "(busy)" : null;
             case FacebookBannerAdView _:
