@@ -39,7 +39,6 @@ public class Phone
     public FormsAppCompatActivity Activity { get; private set; }
     public Platform Platform => Activity.Platform;
     public Page Page => Platform.CurrentPage;
-    public IReadOnlyList<string> Requests => requests.Select(r => r.what).ToList();
 
     /// <summary>
     /// Starts the app as Android does, its data in appData; unless STICKER_SERVER_URL is set, the
