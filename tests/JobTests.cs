@@ -149,13 +149,14 @@ namespace sticker.Tests
         [Fact]
         public void OwnPackIsRenamedWhenTheNameIsLeftAndDeletedWithItsFiles()
         {
-            var phone = NewPack(out _).Run("select listView 0", "tap Blank Board", "tap Save", "type EntryPackName Dogs");
-            Assert.Equal("Dogs", SavedPack(0).name);
+            var phone = NewPack(out _).Run("back", "tap Create New Sticker Pack", "type EntryStickerPackName Dogs", "tap Create", "back",
+                "select listView 0", "select listView 0", "tap Blank Board", "tap Save", "type EntryPackName Kittens");
+            Assert.Equal(("Kittens", "Dogs"), (SavedPack(0).name, SavedPack(1).name));
             Assert.True(File.Exists(Path.Combine(App.gDocumentsPath, "1_1.webp")));
 
             phone.Run("tap icon:f2ed", "answer Yes");
-            Assert.IsType<MainStickerPage>(phone.Page);
-            Assert.Empty(JsonConvert.DeserializeObject<StickerPackJson>(File.ReadAllText(Path.Combine(App.gDocumentsPath, "contents.json"))).StickerPacks);
+            Assert.Equal("Dogs", Assert.Single(Assert.IsType<MainStickerPage>(phone.Page).bStickerPacksOwn).name);
+            Assert.Equal("Dogs", Assert.Single(JsonConvert.DeserializeObject<StickerPackJson>(File.ReadAllText(Path.Combine(App.gDocumentsPath, "contents.json"))).StickerPacks).name);
             Assert.False(File.Exists(Path.Combine(App.gDocumentsPath, "1_1.webp")));
         }
 
@@ -165,6 +166,10 @@ namespace sticker.Tests
             var phone = NewPack(out _).Run("select listView 0", "tap Blank Board", "tap Save");
             Assert.IsType<EditStickerPack>(phone.Page);
             Assert.Equal((SKEncodedImageFormat.Webp, 512, 512), ImageAt("1_1.webp"));
+
+            phone.Run("tap trayimage", "tap Cancel", "select listView 5", "tap Blank Board", "tap Save");
+            Assert.Equal((SKEncodedImageFormat.Webp, 512, 512), ImageAt("1_6.webp"));
+            Assert.False(File.Exists(Path.Combine(App.gDocumentsPath, "1_tray.png")));
 
             phone.Run("tap trayimage", "tap Blank Board", "tap Save");
             Assert.Equal((SKEncodedImageFormat.Png, 96, 96), ImageAt("1_tray.png"));

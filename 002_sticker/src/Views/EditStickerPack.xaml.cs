@@ -198,8 +198,9 @@ namespace sticker.Views {
         private void EntryPackName_Unfocused(object sender, FocusEventArgs e) {
 
             if (bStickerPackName != EntryPackName.Text) {
-                if (App.gStickerPacksAll.Where(o => o.identifier == bEditStickerPack.identifier).FirstOrDefault() != null) {
-                    App.gStickerPacksAll.Replace(bEditStickerPack);
+                var _pack = App.gStickerPacksAll.Where(o => o.identifier == bEditStickerPack.identifier).FirstOrDefault();
+                if (_pack != null) {
+                    App.gStickerPacksAll[App.gStickerPacksAll.IndexOf(_pack)] = bEditStickerPack;
                     App.contentFileFunctions.UpdateContentFile();
                 }
             }
@@ -227,6 +228,7 @@ namespace sticker.Views {
                     App.gStickerPacksAll.Remove(_pack);
                     App.contentFileFunctions.UpdateContentFile();
                 }
+                mainStickerPage.bStickerPacksOwn.Remove(bEditStickerPack);
 
                 var _fileName = Path.Combine(App.gDocumentsPath, bEditStickerPack.tray_image_file);
 
@@ -291,6 +293,7 @@ namespace sticker.Views {
         private async void ListView_SelectionChanged(object sender, Syncfusion.ListView.XForms.ItemSelectionChangedEventArgs e) {
             if (bEditStickerPack.isOwnStickerPack) { 
                 selectedItem = listView.SelectedItem as Sticker;
+                isTrayClicked = false;
                 await Task.Delay(1); //dummy delay to create touch effect                
                 AddItemsContentView.IsVisible = true;
             }
@@ -298,8 +301,8 @@ namespace sticker.Views {
         }
 
         /// <summary>
-        /// isTrayClicked is cleared only after a page is pushed. If the photo pick returns no
-        /// stream, the next menu choice still targets the tray.
+        /// isTrayClicked is cleared after a page is pushed, and by a tap on a sticker, so a
+        /// cancelled tray choice leaves the next sticker alone.
         /// </summary>
         private async Task getPhoto() {
             bIsBusy = true;
