@@ -52,10 +52,11 @@ namespace sticker.Tests
         [Fact]
         public void PhotoOpensTheEditorOnThePickedPhoto()
         {
-            var phone = TestPhone.Start().Run("tap Photo", "allow", "pick " + TestPhone.Image(800, 600));
+            var phone = TestPhone.Start().Run("tap Photo", "allow", "pick " + TestPhone.Image(800, 500));
 
             var photo = Assert.IsType<EditSticker>(phone.Page).CanvasItems[0];
-            Assert.Equal(("bitmap", 1080, 810), (photo.type, photo.bitmap.Width, photo.bitmap.Height));
+            Assert.Equal(("bitmap", 900, 562), (photo.type, photo.bitmap.Width, photo.bitmap.Height));
+            Assert.Equal(new SKPoint(0, 457), photo.matrix.MapPoint(0, 0));
         }
 
         [Fact]
@@ -93,7 +94,10 @@ namespace sticker.Tests
             Assert.Equal(new[] { "Borders", "Cards" }, ((FramesLibrary)phone.Page).bEmojiGroup.Select(g => g.groupname));
 
             phone.Run("select listView 1 0");
-            Assert.Equal("svg", Assert.IsType<EditSticker>(phone.Page).CanvasItems[0].type);
+            var frame = Assert.IsType<EditSticker>(phone.Page).CanvasItems[0];
+            var shown = frame.matrix.MapRect(frame.rect);
+            Assert.Equal(("svg", 900 - shown.Right, 1476 - shown.Bottom), (frame.type, shown.Left, shown.Top));
+            Assert.True(shown.Left >= 0 && shown.Top >= 0);
         }
 
         [Fact]
@@ -255,8 +259,8 @@ namespace sticker.Tests
             phone.Run("tap Add", "tap Stickers", "select listView 0 0", "touch pressed 10,10", "touch released 10,10");
             Assert.Equal(0, editor.mClickedCanvasItemIndex);
 
-            // The sticker lies at 130,310 to 630,810; moved by 100 both ways its centre is 480,660.
-            phone.Run("touch pressed 380,560", "touch moved 480,660", "touch released 480,660");
+            // The sticker lies centred at 200,488 to 700,988; its centre dragged to 480,660 puts it at 230,410.
+            phone.Run("touch pressed 450,738", "touch moved 480,660", "touch released 480,660");
             var sticker = editor.CanvasItems[1];
             Assert.Equal((1, new SKPoint(230, 410)), (editor.mClickedCanvasItemIndex, sticker.matrix.MapPoint(0, 0)));
 
@@ -315,7 +319,7 @@ namespace sticker.Tests
 
             phone.Run("tap Crop", "touch pressed 100,100", "touch moved 400,100", "touch moved 400,400", "touch released 100,400", "tap Crop Done");
             Assert.NotSame(cropped, Assert.Single(editor.CanvasItems));
-            Assert.Equal(1080, editor.CanvasItems[0].bitmap.Width);
+            Assert.Equal((900, 288f), (editor.CanvasItems[0].bitmap.Width, editor.CanvasItems[0].matrix.TransY));
         }
 
         [Fact]

@@ -39,11 +39,11 @@ namespace sticker.Tests
         }
 
         [Theory]
-        [InlineData(1000, 500, 512, 256)]
-        [InlineData(300, 900, 170, 512)]
-        public void ResizeFitsTheSideThatExceedsMore(int width, int height, int expectedWidth, int expectedHeight)
+        [InlineData(1600, 1000, 1476, 900, 1440, 900)]
+        [InlineData(400, 700, 900, 1476, 843, 1476)]
+        public void ResizeFitsTheSideWhoseRatioToTheBoxIsLarger(int width, int height, int boxWidth, int boxHeight, int expectedWidth, int expectedHeight)
         {
-            var bitmap = ImageFunctions.getReSizedBitmap(512, 512, Encode(width, height, SKEncodedImageFormat.Png));
+            var bitmap = ImageFunctions.getReSizedBitmap(boxWidth, boxHeight, Encode(width, height, SKEncodedImageFormat.Png));
 
             Assert.Equal((expectedWidth, expectedHeight), (bitmap.Width, bitmap.Height));
         }

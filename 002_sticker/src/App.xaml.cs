@@ -24,6 +24,7 @@ namespace sticker
         public static double gNavBarHeight;
         public static double gTopPadding;
         public static double gBottomPadding;
+        public static double gCanvasWidth;
         public static double gCanvasHeight;
         public static Assembly gAssembly;
 

@@ -173,15 +173,12 @@ namespace sticker.Helpers
                 // item 0.
                 var croppedImageStream = SKImage.FromBitmap(newBitmap).Encode().AsStream();
                 c.CanvasItems.Clear();
-                // The crop is scaled back to the window width and canvas height.
-                var bitmap = ImageFunctions.getReSizedBitmap((int)App.gWindowWidth, (int)v.bCanvasHeight, null, croppedImageStream, true);
+                // The crop is fitted to the canvas.
+                var bitmap = ImageFunctions.getReSizedBitmap((int)App.gCanvasWidth, (int)v.bCanvasHeight, null, croppedImageStream, true);
                 CanvasItem item = ImageFunctions.getBitmapCanvasItem(bitmap, v.bCanvasHeight);
                 c.CanvasItems.Add(item);
                 e.Surface.Canvas.Clear();
-                // ResetMatrix is needed because earlier drawObject calls left the canvas matrix of
-                // the last item.
-                e.Surface.Canvas.ResetMatrix();
-                e.Surface.Canvas.DrawBitmap(c.CanvasItems[0].bitmap, c.CanvasItems[0].rect);
+                drawObject(e, item);
 
                 c.clipPath = null;
                 c.completedPaths.Clear();

@@ -39,8 +39,8 @@ namespace sticker.Helpers
 
         /// <summary>
         /// Decodes from _bytes when given, otherwise from _stream. Returns null if decoding fails.
-        /// With _evenScale, the side that exceeds its target by more is fitted exactly, and the
-        /// other side is scaled by the same ratio and floored. For example, 1000x500 into 512x512
+        /// With _evenScale, the side whose ratio to its target is larger is fitted exactly, and the
+        /// other side is scaled by the same ratio and floored, so the result never exceeds the box. For example, 1000x500 into 512x512
         /// gives ratio 0.512 and a 512x256 result. Without _evenScale the image is stretched to the
         /// exact size.
         /// </summary>
@@ -56,8 +56,8 @@ namespace sticker.Helpers
 
             if (_evenScale)
             {
-                if (bitmap.Width - _desiredWidth >
-                    bitmap.Height - _desiredHeight)
+                if ((double)bitmap.Width / _desiredWidth >
+                    (double)bitmap.Height / _desiredHeight)
                 {
                     double _ratio = ((double)_desiredWidth / (double)bitmap.Width);
                     int _newy = (int)Math.Floor(bitmap.Height * _ratio);
@@ -75,13 +75,13 @@ namespace sticker.Helpers
         }
 
         /// <summary>
-        /// Keeps the bitmap at its natural size and centres it across App.gWindowWidth and
+        /// Keeps the bitmap at its natural size and centres it across App.gCanvasWidth and
         /// vertically within _baseHeight.
         /// </summary>
         public static CanvasItem getBitmapCanvasItem(SKBitmap _bitmap, double _baseHeight)
         {
             var _matrix = SKMatrix.MakeIdentity();
-            _matrix.TransX = (float)((App.gWindowWidth - _bitmap.Width) / 2);
+            _matrix.TransX = (float)((App.gCanvasWidth - _bitmap.Width) / 2);
             _matrix.TransY = (float)((_baseHeight - _bitmap.Height) / 2);
             var _rect = new SKRect(0f, 0f, _bitmap.Width, _bitmap.Height);
             return new CanvasItem { type = "bitmap", bitmap = _bitmap, matrix = _matrix, rect = _rect };
@@ -96,10 +96,9 @@ namespace sticker.Helpers
             var max = Math.Max(bounds.Width, bounds.Height);
             var scale = Math.Min(_desiredWidth, _desiredHeight) / max;
             var scaleMatrix = SKMatrix.MakeScale(scale, scale);
-            // The offset uses the unscaled bounds and the window size divided by density. The int
-            // cast happens before the halving, so an odd difference rounds toward zero.
-            scaleMatrix.TransX = ((int)(App.gWindowWidth / App.gDensity - bounds.Width) / 2);
-            scaleMatrix.TransY = ((int)(App.gWindowHeight / App.gDensity - bounds.Height) / 2);
+            // The scaled picture is centred on the canvas.
+            scaleMatrix.TransX = (float)(App.gCanvasWidth - bounds.Width * scale) / 2f;
+            scaleMatrix.TransY = (float)(App.gCanvasHeight - bounds.Height * scale) / 2f;
             var _rect = new SKRect(0f, 0f, bounds.Width, bounds.Height);
             return new CanvasItem { type = "svg", svg = svg, matrix = scaleMatrix, rect = _rect };
         }

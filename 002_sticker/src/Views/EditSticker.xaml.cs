@@ -187,6 +187,7 @@ namespace sticker.Views
             {
                 desiredSize = e.Info.Size;
                 v.bCanvasHeight = App.gCanvasHeight = desiredSize.Height;
+                App.gCanvasWidth = desiredSize.Width;
                 if (CanvasItems.Count == 0)
                     AddBaseItem();
             }
@@ -214,7 +215,7 @@ namespace sticker.Views
                     return;
                 }
             }
-            bitmap_org = ImageFunctions.getReSizedBitmap((int)App.gWindowWidth, (int)v.bCanvasHeight, baseImage);
+            bitmap_org = ImageFunctions.getReSizedBitmap((int)App.gCanvasWidth, (int)v.bCanvasHeight, baseImage);
             CanvasItems.Add(ImageFunctions.getBitmapCanvasItem(bitmap_org, v.bCanvasHeight));
         }
 

@@ -154,11 +154,11 @@ namespace sticker.Views
                 else
                 {
                     SKBitmap bmp;
-                    // Frames are sized from the app's canvas height and window width, while plain
+                    // Frames are sized from the app's canvas height and width, while plain
                     // stickers use a fixed 500x500.
                     if (bIsFrame)
                     {
-                        bmp = ImageFunctions.getReSizedBitmap((int)App.gCanvasHeight, (int)App.gWindowWidth, bImage, null, true);
+                        bmp = ImageFunctions.getReSizedBitmap((int)App.gCanvasHeight, (int)App.gCanvasWidth, bImage, null, true);
                     }
                     else
                     {
@@ -167,13 +167,13 @@ namespace sticker.Views
                     CanvasItem canvasItem = ImageFunctions.getBitmapCanvasItem(bmp, editSticker.v.bCanvasHeight);
                     if (bIsFrame)
                     {
-                        // The frame matrix first shifts the item up by the window width, then
+                        // The frame matrix first shifts the item up by the canvas width, then
                         // PostConcat applies the 90 degree rotation about the origin after that
                         // shift. With a width of 400, a point (x, y) becomes (x, y - 400) and then
                         // (400 - y, x), so the top-left corner lands at (400, 0).
                         SKMatrix m = SKMatrix.MakeIdentity();
                         m.TransX = 0;
-                        m.TransY = (int)App.gWindowWidth * -1; ;
+                        m.TransY = (int)App.gCanvasWidth * -1; ;
                         SKMatrix m2 = new SKMatrix();
                         SKMatrix.RotateDegrees(ref m2, 90, 0, 0);
                         SKMatrix.PostConcat(ref m, m2);
