@@ -291,31 +291,38 @@ namespace sticker.Tests
         public void TextIsTypedThenTakesTheFontAndColourPicked()
         {
             var editor = Editor(out var phone);
-            phone.Run("tap Text", "type EntryText Hello", "tap Font", "select fontsview 2", "tap Text Color", "select colorsview 3", "type EntryText Bye");
+            phone.Run("tap Add", "tap Stickers", "select listView 0 0", "tap Text", "tap Edit Text", "type EntryText Hello");
+            var text = editor.CanvasItems[2];
+            Assert.Equal(("text", "Hello", "Quicksand"), (text.type, text.text, text.paint.Typeface?.FamilyName));
 
-            var text = Assert.Single(editor.CanvasItems.Skip(1));
-            Assert.Equal(("text", "Bye", SKColors.Red, "Quicksand"), (text.type, text.text, text.paint.Color, text.paint.Typeface.FamilyName));
+            // The sticker, selected, takes no text paint; the text, selected again, takes the font and colour.
+            phone.Run("touch pressed 250,520", "touch released 250,520", "tap Font", "select fontsview 2", "touch pressed 450,850", "touch released 450,850",
+                "tap Text Color", "select colorsview 3", "type EntryText Bye");
+            Assert.Null(editor.CanvasItems[1].paint);
+            Assert.Equal(("Bye", SKColors.Red, "Quicksand"), (text.text, text.paint.Color, text.paint.Typeface.FamilyName));
         }
 
         [Fact]
         public void HandDrawnStrokesBecomeItemsInTheLineSizeAndClearDropsUnsavedOnes()
         {
             var editor = Editor(out var phone);
-            phone.Run("tap Draw", "tap Line Size", "slide LineSize 20", "touch pressed 100,100", "touch moved 300,300", "touch released 300,300", "tap Draw Done");
-            var stroke = Assert.Single(editor.CanvasItems.Skip(1));
-            Assert.Equal(("path", 20f, 100f), (stroke.type, stroke.paint.StrokeWidth, stroke.matrix.TransX));
+            phone.Run("tap Draw", "tap Line Size", "slide LineSize 20", "tap Line Color", "select colorsview 4", "touch pressed 100,100", "touch moved 300,300", "touch released 300,300",
+                "tap Line Size", "slide LineSize 30", "tap Line Color", "select colorsview 3", "touch pressed 400,400", "touch moved 500,500", "touch released 500,500", "tap Draw Done");
+            var strokes = editor.CanvasItems.Skip(1).Select(i => (i.type, i.paint.StrokeWidth, i.paint.Color, i.matrix.TransX));
+            Assert.Equal(new[] { ("path", 20f, SKColors.Black, 100f), ("path", 30f, SKColors.Red, 400f) }, strokes);
 
             phone.Run("tap Draw", "touch pressed 100,100", "touch released 300,300", "tap Clear", "tap Draw Done");
-            Assert.Equal(2, editor.CanvasItems.Count);
+            Assert.Equal(3, editor.CanvasItems.Count);
         }
 
         [Fact]
         public void RectangleAndFreeHandCropsReplaceTheBaseItem()
         {
             var editor = Editor(out var phone);
-            phone.Run("tap Crop", "tap Rectangle", "touch pressed 0,0", "touch moved 300,200", "touch released 300,200", "tap Crop Done");
+            phone.Run("tap Add", "tap Stickers", "select listView 0 0", "tap Crop", "tap Rectangle", "touch pressed 0,0", "touch moved 300,200", "touch released 300,200", "tap Crop Done");
             var cropped = Assert.Single(editor.CanvasItems);
-            Assert.Equal(("bitmap", 694, 1476), (cropped.type, cropped.bitmap.Width, cropped.bitmap.Height));
+            Assert.Equal(("bitmap", 694, 1476, 0), (cropped.type, cropped.bitmap.Width, cropped.bitmap.Height, editor.mClickedCanvasItemIndex));
+            Assert.DoesNotContain(SKColors.Yellow, cropped.bitmap.Pixels);
 
             phone.Run("tap Crop", "touch pressed 100,100", "touch moved 400,100", "touch moved 400,400", "touch released 100,400", "tap Crop Done");
             Assert.NotSame(cropped, Assert.Single(editor.CanvasItems));
@@ -325,8 +332,10 @@ namespace sticker.Tests
         [Fact]
         public void SaveSharesThePictureAndLeavingGoesThroughTheConfirmation()
         {
-            var phone = TestPhone.Start(out var output).Run("tap Blank Board", "tap Save", "allow");
+            var phone = TestPhone.Start(out var output).Run("tap Blank Board", "tap Add", "tap Stickers", "select listView 0 0", "tap Save", "allow");
             Assert.Contains("Share sheet 'Sharing': image/* file://", output.ToString());
+            using (var shared = SKBitmap.Decode(Path.Combine(Android.OS.Environment.ExternalStorageDirectory, "Temp", "tempfile.jpg")))
+                Assert.DoesNotContain(shared.Pixels, p => p.Red > 200 && p.Green > 200 && p.Blue < 100);
 
             phone.Run("back");
             Assert.IsType<EditStickerConfirmation>(phone.Page);

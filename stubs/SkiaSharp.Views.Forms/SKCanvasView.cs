@@ -1,7 +1,7 @@
 // Stand-in for SkiaSharp.Views.Forms, which the package registry does not serve. SKCanvasView
-// paints through PaintSurface into a real SkiaSharp surface of the view's size in pixels, kept
-// between paints as Android keeps it (nothing clears it), and its last painted surface can be
-// read back. With EnableTouchEvents, touches handed to OnTouch raise Touch.
+// paints through PaintSurface into a real SkiaSharp surface of the view's size in pixels. As on
+// Android, each paint gets a fresh surface (no matrix or clip carried over) over pixels kept
+// between paints (nothing clears them), and its last painted surface can be read back. With EnableTouchEvents, touches handed to OnTouch raise Touch.
 using System;
 using Xamarin.Forms;
 
@@ -46,6 +46,7 @@ namespace SkiaSharp.Views.Forms
 
     public class SKCanvasView : View
     {
+        SKBitmap pixels;
         SKSurface surface;
         SKImageInfo info;
 
@@ -55,7 +56,8 @@ namespace SkiaSharp.Views.Forms
         public bool EnableTouchEvents { get; set; }
 
         /// <summary>
-        /// Paints the surface again, made anew only when the view's pixel size has changed.
+        /// Paints on a fresh surface over the kept pixels, made anew only when the view's pixel size
+        /// has changed.
         /// </summary>
         public void InvalidateSurface()
         {
@@ -64,12 +66,14 @@ namespace SkiaSharp.Views.Forms
             var height = (int)(Height * scale);
             if (width <= 0 || height <= 0)
                 return;
-            if (surface == null || info.Width != width || info.Height != height)
+            if (pixels == null || info.Width != width || info.Height != height)
             {
-                surface?.Dispose();
+                pixels?.Dispose();
                 info = new SKImageInfo(width, height);
-                surface = SKSurface.Create(info);
+                pixels = new SKBitmap(info);
             }
+            surface?.Dispose();
+            surface = SKSurface.Create(info, pixels.GetPixels(), info.RowBytes);
             PaintSurface?.Invoke(this, new SKPaintSurfaceEventArgs(surface, info));
         }
 

@@ -64,6 +64,7 @@ namespace sticker.Helpers
 
         public void CroppingDone()
         {
+            c.mClickedCanvasItemIndex = 0;
             c.InvalidateCropDone();
             c.v.bCurrentOperationLbl = string.Empty;
             c.v.DisplayMainIcons();

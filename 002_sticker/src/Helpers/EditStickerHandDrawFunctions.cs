@@ -49,7 +49,7 @@ namespace sticker.Helpers
         public void Done()
         {
             v.bMainIconsX = 0;
-            foreach (SKPath path in c.completedPathsCurrentStack)
+            foreach (var (path, strokePaint) in c.completedPathsCurrentStack)
             {
                 SKMatrix matrix1 = SKMatrix.MakeIdentity();
                 // matrix1 puts the item back where it was drawn, and the path itself is moved to
@@ -69,9 +69,9 @@ namespace sticker.Helpers
                     path = path,
                     matrix = matrix1,
                     rect = rect,
-                    paint = Paints.HandDrawPaint.Clone()
+                    paint = strokePaint
                 };
-                // Each stroke becomes its own selectable item with the current doodle paint.
+                // Each stroke becomes its own selectable item with the paint it was drawn with.
                 c.CanvasItems.Add(item);
             }
             c.completedPathsCurrentStack.Clear();

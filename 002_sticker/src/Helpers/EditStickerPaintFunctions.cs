@@ -86,9 +86,15 @@ namespace sticker.Helpers
                     Clip(e);
                     break;
                 case "savephoto":
+                    c.mClickedCanvasItemIndex = 0;
+                    canvas.Clear();
+                    reDrawAllObjects(e);
                     SavePhoto(e);
                     break;
                 case "savesticker":
+                    c.mClickedCanvasItemIndex = 0;
+                    canvas.Clear();
+                    reDrawAllObjects(e);
                     SaveSticker(e);
                     break;
             }
@@ -116,7 +122,7 @@ namespace sticker.Helpers
                 // Done, and only in-progress strokes are drawn here.
                 foreach (SKPath path in c.completedPaths)
                 {
-                    c.completedPathsCurrentStack.Add(path);
+                    c.completedPathsCurrentStack.Add((path, Paints.HandDrawPaint.Clone()));
                     c.inProgressPaths.Clear();
                 }
                 c.completedPaths.Clear();
@@ -131,8 +137,8 @@ namespace sticker.Helpers
         {
             if (c.clipPath != null || v.bRectCropping)
             {
-                // The crop reads pixels from a snapshot of the already-redrawn surface, so
-                // selection frames and icons on screen would be included.
+                // The crop reads pixels from a snapshot of the already-redrawn surface; CroppingDone
+                // clears the selection, so no selection frame or icon is included.
                 var snapShotBmp = SKBitmap.FromImage(e.Surface.Snapshot());
                 SKRect rect;
                 if (v.bRectCropping)

@@ -21,7 +21,7 @@ namespace sticker.Helpers
 
         public void Add()
         {
-            if (c.mClickedCanvasItemIndex > 0)
+            if (c.mClickedCanvasItemIndex > 0 && c.CanvasItems[c.mClickedCanvasItemIndex].type == "text")
             {
                 v.bEnteredText = c.CanvasItems[c.mClickedCanvasItemIndex].text;
             }
@@ -62,7 +62,7 @@ namespace sticker.Helpers
             }
 
             // if custom Text is selected then apply the typeface to the item
-            if (c.mClickedCanvasItemIndex > 0)
+            if (c.mClickedCanvasItemIndex > 0 && c.CanvasItems[c.mClickedCanvasItemIndex].type == "text")
             {
                 c.CanvasItems[c.mClickedCanvasItemIndex].paint = Paints.TextPaint.Clone();
                 c.ReDrawAllCanvasItems();

@@ -96,6 +96,7 @@ namespace sticker.Views
             v.BtnTextDone = new Command(TextFunctions.Done);
             v.FontSelectCommand = new Command<Fonts>(TextFunctions.FontTapped);
             v.TextColorSelectCommand = new Command<TextColors>(TextFunctions.ColorTapped);
+            TextFunctions.FontTapped(v.CustomFonts.First(f => f.selectedFont));
             v.BtnPhotos = new AsyncCommand(AddItemFunctions.Photo);
             v.BtnCamera = new AsyncCommand(AddItemFunctions.Camera);
             v.BtnEmojis = new Command(AddItemFunctions.Emojis);
@@ -134,7 +135,7 @@ namespace sticker.Views
         public SKSize desiredSize;
         public List<SKPath> completedPaths = new List<SKPath>();
         public Dictionary<long, SKPath> inProgressPaths = new Dictionary<long, SKPath>();
-        public List<SKPath> completedPathsCurrentStack = new List<SKPath>();
+        public List<(SKPath path, SKPaint paint)> completedPathsCurrentStack = new List<(SKPath path, SKPaint paint)>();
         public SKPath clipPath;
         public CroppingRectangle croppingRect;
         public SKMatrix inverseBitmapMatrix;
