@@ -1,7 +1,8 @@
 // Stand-in for SkiaSharp.Views.Forms, which the package registry does not serve. SKCanvasView
 // paints through PaintSurface into a real SkiaSharp surface of the view's size in pixels. As on
 // Android, each paint gets a fresh surface (no matrix or clip carried over) over pixels kept
-// between paints (nothing clears them), and its last painted surface can be read back. With EnableTouchEvents, touches handed to OnTouch raise Touch.
+// between paints (nothing clears them), and its last painted surface can be read back. With
+// EnableTouchEvents, touches handed to OnTouch raise Touch.
 using System;
 using Xamarin.Forms;
 

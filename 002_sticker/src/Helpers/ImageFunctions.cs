@@ -40,9 +40,9 @@ namespace sticker.Helpers
         /// <summary>
         /// Decodes from _bytes when given, otherwise from _stream. Returns null if decoding fails.
         /// With _evenScale, the side whose ratio to its target is larger is fitted exactly, and the
-        /// other side is scaled by the same ratio and floored, so the result never exceeds the box. For example, 1000x500 into 512x512
-        /// gives ratio 0.512 and a 512x256 result. Without _evenScale the image is stretched to the
-        /// exact size.
+        /// other side is scaled by the same ratio and floored, so the result never exceeds the box.
+        /// For example, 1000x500 into 512x512 gives ratio 0.512 and a 512x256 result. Without
+        /// _evenScale the image is stretched to the exact size.
         /// </summary>
         public static SKBitmap getReSizedBitmap(int _desiredWidth, int _desiredHeight, byte[] _bytes = null, Stream _stream = null, bool _evenScale = true)
         {
