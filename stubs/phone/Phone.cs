@@ -194,12 +194,14 @@ public class Phone
                 break;
             case "slide":
                 var (slider, value) = Split(rest);
-                (Visible(Platform.TopPage).OfType<Slider>().FirstOrDefault(e => e.StyleId == slider) ?? throw new InvalidOperationException("no slider " + slider)).Value = double.Parse(value);
+                (Visible(Platform.TopPage).OfType<Slider>().FirstOrDefault(e => e.StyleId == slider) ?? throw new InvalidOperationException("no slider " + slider)).Value = Number(value);
                 break;
             case "touch":
                 var (action, at) = Split(rest);
-                var xy = at.Split(',').Select(float.Parse).ToArray();
-                Canvas().OnTouch(new SKTouchEventArgs(1, Enum.Parse<SKTouchAction>(action, true), new SKPoint(xy[0], xy[1])));
+                var xy = at.Split(',').Select(n => (float)Number(n)).ToArray();
+                if (xy.Length != 2 || !Enum.TryParse<SKTouchAction>(action, true, out var touch))
+                    throw new InvalidOperationException("touch takes pressed, moved, released or cancelled and X,Y");
+                Canvas().OnTouch(new SKTouchEventArgs(1, touch, new SKPoint(xy[0], xy[1])));
                 break;
             case "answer":
                 Answer(rest);
@@ -226,7 +228,7 @@ public class Phone
                 output.WriteLine("Saved the canvas to " + rest);
                 return true;
             case "wait":
-                Run(int.Parse(rest));
+                Run((int)Number(rest));
                 break;
             default:
                 throw new InvalidOperationException("unknown action " + words[0]);
@@ -234,6 +236,8 @@ public class Phone
         Run();
         return !Looper.Main.HasQuit;
     }
+
+    static double Number(string text) => double.TryParse(text, out var number) ? number : throw new InvalidOperationException("not a number: " + text);
 
     static (string, string) Split(string text)
     {
@@ -251,7 +255,7 @@ public class Phone
         }
         else
         {
-            var sheet = Platform.ActionSheets.First();
+            var sheet = Platform.ActionSheets.FirstOrDefault() ?? throw new InvalidOperationException("no alert or action sheet is shown");
             Platform.ActionSheets.RemoveAt(0);
             sheet.SetResult(button);
         }
