@@ -86,13 +86,11 @@ namespace sticker.Helpers
                     Clip(e);
                     break;
                 case "savephoto":
-                    c.mClickedCanvasItemIndex = 0;
                     canvas.Clear();
                     reDrawAllObjects(e);
                     SavePhoto(e);
                     break;
                 case "savesticker":
-                    c.mClickedCanvasItemIndex = 0;
                     canvas.Clear();
                     reDrawAllObjects(e);
                     SaveSticker(e);

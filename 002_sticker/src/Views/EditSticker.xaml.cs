@@ -110,7 +110,12 @@ namespace sticker.Views
                 v.bEnteredText = string.Empty;
                 EntryText.Unfocus();
             });
-            v.BtnSaveAndShare = new Command(() => Repaint(sticker != null || stickerPack != null ? "savesticker" : "savephoto"));
+            v.BtnSaveAndShare = new Command(() =>
+            {
+                // The picture is saved without a selection frame.
+                mClickedCanvasItemIndex = 0;
+                Repaint(sticker != null || stickerPack != null ? "savesticker" : "savephoto");
+            });
             v.BtnBack = new AsyncCommand(() => Navigation.PushModalAsync(new EditStickerConfirmation(this)));
             v.PropertyChanged += (s, e) =>
             {
