@@ -64,6 +64,31 @@ namespace sticker.Tests
         }
 
         [Fact]
+        public void TapEffectRunsOnlyACommandThatCanExecute()
+        {
+            var phone = TestPhone.Start();
+            var runs = new List<string>();
+            Xamarin.Forms.View Tappable(string name, bool canExecute)
+            {
+                var label = new Xamarin.Forms.Label { Text = name };
+                sticker.Services.Commands.SetTap(label, new Xamarin.Forms.Command(() => runs.Add(name), () => canExecute));
+                return label;
+            }
+            var labels = new Xamarin.Forms.StackLayout { Children = { Tappable("refused", false), Tappable("taken", true) } };
+            Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new Xamarin.Forms.ContentPage { Content = labels });
+            phone.Run();
+
+            foreach (var label in labels.Children)
+            {
+                var view = phone.Platform.GetRenderer(label).ViewGroup;
+                view.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Down, view.Left + 1, view.Top + 1, 0));
+                view.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Up, view.Left + 1, view.Top + 1, 0));
+            }
+            phone.Run(600);
+            Assert.Equal(new[] { "taken" }, runs);
+        }
+
+        [Fact]
         public void AddToWhatsAppHandsTheEnableIntentToWhatsApp()
         {
             TestPhone.Start(out _);

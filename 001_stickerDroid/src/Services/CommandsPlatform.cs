@@ -145,6 +145,8 @@ namespace sticker.Droid.Services
             {
                 System.Console.WriteLine("Tap ClickHandler");               
             }
+            else if (cmd != null)
+                return;
             if (EnableRipple)
             {                
                 await ForceStartRipple(_x, _y);
@@ -176,21 +178,18 @@ namespace sticker.Droid.Services
 
         protected override void OnDetached()
         {
-            // Handlers come off only when the element is gone. A detach while the element still
-            // exists leaves them attached.
-            if (IsDisposed)
-            {
-                if (EnableRipple)
-                    RemoveRipple();
+            // Handlers come off at every detach, whether or not the element is gone.
+            if (EnableRipple)
+                RemoveRipple();
 
-                View.Touch -= ViewOnTouch;
-                ViewOverlayCollector.TryDelete(Container, this);
-            }
+            Container.LayoutChange -= ViewOnLayoutChange;
+            View.Touch -= ViewOnTouch;
+            ViewOverlayCollector.TryDelete(Container, this);
         }
 
         void RemoveRipple()
         {
-            _viewOverlay.Foreground = null;
+            _viewOverlay.Background = null;
             _ripple?.Dispose();
             _ripple = null;
         }
@@ -261,8 +260,9 @@ namespace sticker.Droid.Services
             try
             {
                 // Errors while unhooking or disposing the animator are ignored.
-                _animator.AnimationEnd -= AnimationOnAnimationEnd;
-                _animator.Dispose();
+                // The animator that ended is the sender; _animator may already be a newer one.
+                ((Animator)sender).AnimationEnd -= AnimationOnAnimationEnd;
+                ((Animator)sender).Dispose();
             }
             catch
             {
