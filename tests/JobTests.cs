@@ -47,6 +47,8 @@ namespace sticker.Tests
             foreach (var button in new[] { "[Photo]", "[Camera]", "[Blank Board]", "[Frames and Cards]", "[Stickers for WhatsApp]", "banner ad" })
                 Assert.Contains(button, screen);
             Assert.Equal(48 * 3, App.gNavBarHeight);
+            // The content view starts right below the status bar: no title bar.
+            Assert.Equal(0, new sticker.Droid.Services.NavigationAndStatusBar_Android().GetTitleBarHeight());
         }
 
         [Fact]

@@ -41,20 +41,20 @@ namespace sticker.Droid.Services
         }
         public double GetTitleBarHeight()
         {
-            double NavBarHeight;
-            int resourceId = Resources.System.GetIdentifier("navigation_bar_height", "dimen", "android");
+            double StatusBarHeight;
+            int resourceId = Resources.System.GetIdentifier("status_bar_height", "dimen", "android");
             if (resourceId > 0)
             {
-                NavBarHeight = Resources.System.GetDimensionPixelSize(resourceId);
+                StatusBarHeight = Resources.System.GetDimensionPixelSize(resourceId);
             }
             else
-            { NavBarHeight = 0; }
+            { StatusBarHeight = 0; }
 
             // Top of the content view inside the window, in pixels. With a 60 px content top and a
-            // 48 px navigation bar, the result is 12.
+            // 24 px status bar, the result is 36.
             int yOffset = this.GetCurrentWindow().FindViewById(Window.IdAndroidContent).Top;
 
-            return yOffset - NavBarHeight;
+            return yOffset - StatusBarHeight;
         }
         public double GetTopPadding()
         {
