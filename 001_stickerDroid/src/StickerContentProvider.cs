@@ -140,9 +140,9 @@ namespace sticker.Droid
                 
             string json = System.IO.File.ReadAllText(filePath);
             var _StickerPacks = JsonConvert.DeserializeObject<StickerPackJsonWhatsApp>(json);
-            bStickerPacks = new ObservableRangeCollection<StickerPack>(_StickerPacks.StickerPacks);
+            var _allStickerPacks = new ObservableRangeCollection<StickerPack>(_StickerPacks.StickerPacks);
             // Only packs with alreadyAdded set to true are kept. All lookups below see just these.
-            bStickerPacks = new ObservableRangeCollection<StickerPack>(bStickerPacks.Where(o => o.alreadyAdded.Equals(true)));
+            bStickerPacks = new ObservableRangeCollection<StickerPack>(_allStickerPacks.Where(o => o.alreadyAdded.Equals(true)));
 
         }
 
@@ -265,8 +265,8 @@ namespace sticker.Droid
         {
             List<String> pathSegments = uri.PathSegments.ToList();
 
-            String fileName = pathSegments[pathSegments.Count() - 1];
-            String identifier = pathSegments[pathSegments.Count() - 2];
+            String fileName = pathSegments.ElementAtOrDefault(pathSegments.Count() - 1);
+            String identifier = pathSegments.ElementAtOrDefault(pathSegments.Count() - 2);
             int matchCode = MATCHER.Match(uri);
 
             // Only image routes open a file. Any other URI returns null, not an exception.

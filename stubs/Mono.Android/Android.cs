@@ -343,7 +343,6 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, IParcelable value) { extras[name] = value; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 
         public string GetStringExtra(string name) => extras.TryGetValue(name, out var value) ? value as string : null;
         public IParcelable GetParcelableExtra(string name) => extras.TryGetValue(name, out var value) ? value as IParcelable : null;

@@ -56,8 +56,8 @@ namespace sticker.Droid.Services
                 intent.AddFlags(ActivityFlags.ClearWhenTaskReset);
             else
                 intent.AddFlags(ActivityFlags.ClearWhenTaskReset);
-            intent.SetFlags(ActivityFlags.ClearTop);
-            intent.SetFlags(ActivityFlags.NewTask);
+            intent.AddFlags(ActivityFlags.ClearTop);
+            intent.AddFlags(ActivityFlags.NewTask);
 
             return intent;
         }
