@@ -50,6 +50,7 @@ namespace Xamarin.Facebook.Ads
 
         public void SetAdListener(INativeAdListener listener) => this.listener = listener;
         public void LoadAd() => TestAd.Loaded(() => listener?.OnAdLoaded(this));
+        public void Destroy() => listener = null;
     }
 
     public class NativeAdViewAttributes : Java.Lang.Object
@@ -100,6 +101,13 @@ namespace Xamarin.Facebook.Ads
         public string PlacementId { get; }
 
         public void LoadAd() => TestAd.Loaded(() => AdLoaded?.Invoke(this, new AdLoadedEventArgs()));
+
+        /// <summary>
+        /// No ad was fetched, so nothing is held to release.
+        /// </summary>
+        public void Destroy()
+        {
+        }
     }
 
     public class InterstitialAd : Java.Lang.Object, IAd

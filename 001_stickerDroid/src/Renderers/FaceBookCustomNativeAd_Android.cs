@@ -123,5 +123,14 @@ namespace sticker.Droid.Renderers
         {
             base.OnElementPropertyChanged(sender, e);
         }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && nativeAd != null)
+            {
+                customAdlistener.AdLoaded -= CustomAdlistener_AdLoaded;
+                nativeAd.Destroy();
+            }
+            base.Dispose(disposing);
+        }
     }
 }

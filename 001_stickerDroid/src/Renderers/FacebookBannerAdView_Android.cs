@@ -56,5 +56,16 @@ namespace sticker.Droid.Renderers
         {
             System.Console.WriteLine("App.gMainBannerId AD Loaded - ");
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Control != null)
+            {
+                Control.AdLoaded -= AdView_AdLoaded;
+                Control.Error -= AdView_Error;
+                Control.Destroy();
+            }
+            base.Dispose(disposing);
+        }
     }
 }
