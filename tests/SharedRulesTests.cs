@@ -2,8 +2,10 @@ using System.IO;
 using MvvmHelpers;
 using SkiaSharp;
 using sticker;
+using sticker.Converters;
 using sticker.Helpers;
 using sticker.Models;
+using Xamarin.Forms;
 using Xunit;
 
 namespace sticker.Tests
@@ -63,6 +65,21 @@ namespace sticker.Tests
         public void FontConverterPutsPrefixVowelSignsBeforeTheConsonant()
         {
             Assert.Equal("«è£ ªè£ è¢ ok", FontConverter.UnicodeToTab("கோ கொ க் ok"));
+        }
+
+        [Fact]
+        public void FontConverterGivesEachLongVowelSyllableItsOwnGlyph()
+        {
+            Assert.Equal("ó¦ ó£ Å õ Ç É", FontConverter.UnicodeToTab("ரீ ரா சூ வ டூ தூ"));
+        }
+
+        [Fact]
+        public void ImageNameStartingWithHButNotHttpIsADocumentsFile()
+        {
+            var file = Path.Combine(App.gDocumentsPath, "heart.png");
+            File.WriteAllBytes(file, new byte[1]);
+
+            Assert.Equal(file, Assert.IsType<FileImageSource>(new ImageConvertor().Convert("heart.png", null, null, null)).File);
         }
 
         static byte[] Encode(int width, int height, SKEncodedImageFormat format)

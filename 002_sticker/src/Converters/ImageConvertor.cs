@@ -8,8 +8,8 @@ namespace sticker.Converters
     public class ImageConvertor:IValueConverter
     {
         /// <summary>
-        /// Maps an image name to a source: null or empty gives no image, a leading 'h' is read as a
-        /// web address, "default" gives the bundled placeholder, "noimage" gives none, and anything
+        /// Maps an image name to a source: null or empty gives no image, a leading "http" is read as
+        /// a web address, "default" gives the bundled placeholder, "noimage" gives none, and anything
         /// else is a file under the documents folder.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
@@ -18,8 +18,7 @@ namespace sticker.Converters
 
             System.Console.WriteLine("Image filename - " + letter);
 
-            // These checks must precede the first-character read, which would throw on an empty
-            // string.
+            // These checks must precede the prefix test, which would throw on null.
             if (letter == "")
             {
                 System.Console.WriteLine("blank image");
@@ -30,11 +29,9 @@ namespace sticker.Converters
                 System.Console.WriteLine("null image");
                 return null;
             }
-            //if firstletter is 'h', it's a http uri
-            var firstletter = letter[0];
-            // Any name starting with 'h' is treated as a URI, so a local file named like
-            // "heart.svg" would go to Uri and throw.
-            if (firstletter.Equals('h'))
+            // A name starting with "http" is a web address; a local file such as "heart.svg" is
+            // not.
+            if (letter.StartsWith("http"))
             {
                 return ImageSource.FromUri(new System.Uri(letter));
             }
