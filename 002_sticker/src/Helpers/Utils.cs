@@ -19,9 +19,9 @@ namespace sticker.Helpers
 
             bool requestPermission = false;
 
-            // On iOS an Unknown status does not trigger a system request here; the user only gets
-            // an alert pointing to settings and the Unknown status is returned.
-            if (permissionStatus == PermissionStatus.Unknown)
+            // On iOS a Denied permission cannot be asked for again; the user only gets an alert
+            // pointing to settings and the Denied status is returned.
+            if (permissionStatus == PermissionStatus.Denied)
             {
                 if (Device.RuntimePlatform == Device.iOS)
                 {
@@ -88,7 +88,7 @@ namespace sticker.Helpers
                         }
 
 
-                        // Denied after asking: the same settings alert as for iOS Unknown.
+                        // Denied after asking: the same settings alert as for iOS Denied.
                         var request = Application.Current?.MainPage?.DisplayAlert(title, answer, "Settings", "Maybe Later");
 
                         if (request != null)
