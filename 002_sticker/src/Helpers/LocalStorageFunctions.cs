@@ -25,13 +25,14 @@ namespace sticker.Helpers
         }
 
         /// <summary>
-        /// Any failure is swallowed, so callers cannot tell whether the value was stored.
+        /// Blocks until the value is stored. Any failure is swallowed, so callers cannot tell
+        /// whether the value was stored.
         /// </summary>
         public static void setLocalValue(string _key, string _value)
         {
             try
             {
-                SecureStorage.SetAsync(_key, _value).RunSynchronously();
+                SecureStorage.SetAsync(_key, _value).Wait();
             }
             catch (Exception) { }            
         }
