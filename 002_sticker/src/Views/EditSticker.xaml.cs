@@ -465,10 +465,8 @@ namespace sticker.Views
                 // canvas gives 0.5.
                 float scaleX = (float)e.Value / curr_width_CardView;
                 float scaleY = (float)e.Value / curr_height_CardView;
-                // count grows by one on every slider change, so the stored Scale is the ratio
-                // times the number of changes so far; with 0.5, the third change stores 1.5.
-                count += 1;
-                strokerItemsCollection[SelectedItemIndex].Scale = scaleX * count;
+                // The stored Scale follows the slider value alone, however often it changes.
+                strokerItemsCollection[SelectedItemIndex].Scale = scaleX;
                 // The matrix is kept as JSON text and written back here after Scale is changed.
                 strokerItemsCollection[SelectedItemIndex].Matrix = JsonConvert.SerializeObject(strokerItemsCollection[SelectedItemIndex].SkMatrix.ToMatrix3X3());
             }
@@ -512,11 +510,6 @@ namespace sticker.Views
                             }
                         }
 
-                        // Pressing within 50 units of a corner sets the slider to that corner's
-                        // index (0 to 3); otherwise the slider gets -1. Both fall below the
-                        // slider's XAML Minimum of 250.
-                        rangeslider.Value = (closestDistance < 50f) ? closestCornerIndex : -1;
-
                         //if the closest distance is significa nt, we will allow dragging of that corner
                         if (closestDistance < 50f)
                         {
@@ -537,6 +530,8 @@ namespace sticker.Views
                                 prevTouchPoint = e.Location;
                             }
                         }
+                        // Handled keeps the moves of this touch coming to the canvas.
+                        e.Handled = true;
                         break;
                         
                     case SKTouchAction.Moved:
@@ -565,6 +560,7 @@ namespace sticker.Views
                                 case 3: points[2].Y = points[3].Y; points[0].X = points[3].X; break;
 
                             }
+                            canvasView.InvalidateSurface();
                         }
                         //otherwise we are moving the entire box
                         else
