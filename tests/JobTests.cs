@@ -93,7 +93,8 @@ namespace sticker.Tests
         public void FramesListTheServerFramesAndOpenTheEditorOnThePickedOne()
         {
             var phone = TestPhone.Start().Run("tap Frames and Cards");
-            Assert.Equal(new[] { "Borders", "Cards" }, ((FramesLibrary)phone.Page).bEmojiGroup.Select(g => g.groupname));
+            // Two frames a group make one row of the grid.
+            Assert.Equal(new[] { ("Borders", 100.0), ("Cards", 100.0) }, ((FramesLibrary)phone.Page).bEmojiGroup.Select(g => (g.groupname, g.listHeight)));
 
             phone.Run("select listView 1 0");
             var frame = Assert.IsType<EditSticker>(phone.Page).CanvasItems[0];
@@ -226,7 +227,9 @@ namespace sticker.Tests
                 try
                 {
                     var phone = TestPhone.Start().Run("tap Blank Board", "tap Add", "tap Stickers");
-                    var groups = ((EmojisStickersLibrary)phone.Page).bEmojiGroup.Select(g => g.groupname).ToList();
+                    var library = (EmojisStickersLibrary)phone.Page;
+                    var groups = library.bEmojiGroup.Select(g => g.groupname).ToList();
+                    Assert.All(library.bEmojiGroup.Where(g => g.groupname != "Ad"), g => Assert.Equal(100, g.listHeight));
                     var ads = Enumerable.Range(0, groups.Count).Where(i => groups[i] == "Ad").Select(i => groups[i - 1]);
                     Assert.Equal(showAd == "X" ? new[] { "G01", "G04", "G08", "G12", "G16" } : new string[0], ads);
                     Assert.Equal(showAd == "X" ? "banner" : "false", App.gMainBannerId);
@@ -243,7 +246,10 @@ namespace sticker.Tests
         public void EditorAddsStickersQuotesAndSearchedImages()
         {
             var editor = Editor(out var phone);
-            phone.Run("tap Add", "tap Stickers", "select listView 0 0", "tap Add", "tap Quotes");
+            phone.Run("tap Add", "tap Frames");
+            Assert.Equal(new[] { 100.0, 100.0 }, ((EmojisStickersLibrary)phone.Page).bEmojiGroup.Where(g => g.groupname != "Ad").Select(g => g.listHeight));
+
+            phone.Run("back", "tap Add", "tap Stickers", "select listView 0 0", "tap Add", "tap Quotes");
             var quote = ((DialoguesLibrary)phone.Page).bDialogues[0].dialogue;
             phone.Run("select 0", "tap Add", "tap Search", "tap Search");
             Assert.Contains("Enter the search text", phone.Screen());

@@ -238,9 +238,9 @@ namespace sticker.Views
 
                     emojis.Add(emoji);
                 }
-                // The division is on integers before the multiply, so a group of 7 files gets (7 /
-                // 3) * 100 = 200, and a group of 1 or 2 files gets a height of 0.
-                double groupHeight = (countFiles / 3) * 100;
+                // One row of 100 for every three files, a partial row counted whole: a group of 7
+                // files gets 300, and a group of 1 or 2 files gets 100.
+                double groupHeight = ((countFiles + 2) / 3) * 100;
                 bEmojiGroup.Add(new ModelEmojiGroup() { groupname = Sticker.StickerName, listHeight = groupHeight, emojis = emojis });
                 // An ad group follows only the 1st, 4th, 8th, 12th and 16th catalogue groups, and
                 // only when gShowAd is "X". Each ad group has no images and a fixed height of 300.
@@ -309,7 +309,7 @@ namespace sticker.Views
 
                     emojis.Add(emoji);
                 }
-                double groupHeight = (countFiles / 3) * 100;
+                double groupHeight = ((countFiles + 2) / 3) * 100;
                 bEmojiGroup.Add(new ModelEmojiGroup() { groupname = Sticker.FrameName, listHeight = groupHeight, emojis = emojis });
                 switch (i)
                 {

@@ -138,9 +138,9 @@ namespace sticker.Views
                     _obj.Add(emoItem);
                 }
 
-                // Integer division rounds down: 7 frames give 7 / 3 = 2, so 200, and 1 or 2 frames
-                // give a height of 0.
-                var _Height = (((_count / 3) * 100));
+                // One row of 100 for every three frames, a partial row counted whole: 7 frames give
+                // 300, and 1 or 2 frames give 100.
+                var _Height = ((((_count + 2) / 3) * 100));
                 bEmojiGroup.Add(new ModelEmojiGroup { groupname = item.FrameName, listHeight= _Height, emojis=_obj });
             }
 
