@@ -280,6 +280,7 @@ namespace sticker.Views {
             if (bEditStickerPack.isOwnStickerPack) {
 
                 selectedItem = _item;
+                isTrayClicked = false;
 
                 await Task.Delay(1); //dummy delay to create touch effect
                 AddItemsContentView.IsVisible = true;
