@@ -254,7 +254,11 @@ namespace sticker.Tests
             phone.Run("select 0", "tap Add", "tap Search", "tap Search");
             Assert.Contains("Enter the search text", phone.Screen());
 
-            phone.Run("answer OK", "type SearchEntry cat", "tap Search", "select listView 0");
+            // A search with no results answers with no items: the page is no longer busy.
+            phone.Run("answer OK", "type SearchEntry zebra", "tap Search");
+            Assert.False(((SearchImagesPage)phone.Page).bIsBusy);
+
+            phone.Run("type SearchEntry cat", "tap Search", "select listView 0");
             Assert.Equal(new[] { "default", "svg", "text", "bitmap" }, editor.CanvasItems.Select(i => i.type));
             Assert.Equal(FontConverter.UnicodeToTab(quote), editor.CanvasItems[2].text);
             Assert.Equal(3, editor.mClickedCanvasItemIndex);

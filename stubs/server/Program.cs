@@ -2,7 +2,8 @@
 // for the web image search API, which cannot be reached here. It serves a data folder laid out as
 // the server's paths; the catalogues are computed from the folders <name>/<version>/<n>.<type>
 // beside them, and the search answers the files of the folder "search" whose names contain the
-// query. Usage: server [address, default http://127.0.0.1:5080/] [data folder, default ./data].
+// query (with no "items" when none does).
+// Usage: server [address, default http://127.0.0.1:5080/] [data folder, default ./data].
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,8 +46,12 @@ public static class StickerServer
             var host = request.Scheme + "://" + request.Host + "/";
             var items = Directory.GetFiles(Path.Combine(root, "search")).Select(Path.GetFileName).Order()
                 .Where(name => name.Contains(query ?? "", StringComparison.OrdinalIgnoreCase))
-                .Select(name => new Dictionary<string, string> { ["link"] = host + "search/" + name, ["displayLink"] = request.Host.Host });
-            return Results.Text(JsonSerializer.Serialize(new Dictionary<string, object> { ["items"] = items }), "application/json");
+                .Select(name => new Dictionary<string, string> { ["link"] = host + "search/" + name, ["displayLink"] = request.Host.Host }).ToList();
+            // As the API does, a search with no results answers with no "items" at all.
+            var reply = new Dictionary<string, object>();
+            if (items.Count > 0)
+                reply["items"] = items;
+            return Results.Text(JsonSerializer.Serialize(reply), "application/json");
         });
         app.Map("/{**path}", (string path) =>
         {

@@ -156,13 +156,20 @@ namespace sticker.Views
             List<JToken> mJTLists = new List<JToken>();
             ObservableCollection<ModelSearchImages> mSearchLists = new ObservableCollection<ModelSearchImages>();
 
-            // The term is appended to gSearchImageUrl as typed, with no encoding applied here.
-            var strSearchText = await App.serverConnection.getSearchImages(App.gSearchImageUrl + bSearchText);
-            // An empty reply is treated as failure; a reply with no "items" key makes the indexer
-            // return null and Children() throw.
+            // The term is escaped as a query value, so spaces, & and # stay part of it.
+            var strSearchText = await App.serverConnection.getSearchImages(App.gSearchImageUrl + Uri.EscapeDataString(bSearchText));
+            // An empty or unreadable reply is treated as failure; a reply with no "items" key has
+            // no results.
+            try
+            {
+                mJTLists = JObject.Parse(strSearchText)["items"]?.Children().ToList() ?? mJTLists;
+            }
+            catch (Newtonsoft.Json.JsonReaderException)
+            {
+                strSearchText = "";
+            }
             if (strSearchText != "")
             {
-                mJTLists = JObject.Parse(strSearchText)["items"].Children().ToList();
                 foreach (var item in mJTLists)
                 {
                     var results = item.ToObject<ModelSearchImages>();
