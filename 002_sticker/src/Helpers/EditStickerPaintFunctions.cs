@@ -121,7 +121,6 @@ namespace sticker.Helpers
                 foreach (SKPath path in c.completedPaths)
                 {
                     c.completedPathsCurrentStack.Add((path, Paints.HandDrawPaint.Clone()));
-                    c.inProgressPaths.Clear();
                 }
                 c.completedPaths.Clear();
                 foreach (SKPath path in c.inProgressPaths.Values)
