@@ -8,11 +8,11 @@ namespace sticker.Views
 {
     public partial class EditStickerConfirmation : ContentPage
     {
-        public Command _BtnSaveAndShareCancel;
+        public IAsyncCommand _BtnSaveAndShareCancel;
         public IAsyncCommand _BtnSaveAndShare;
         public IAsyncCommand _BtnSaveAndShareBack;
 
-        public Command BtnSaveAndShareCancel
+        public IAsyncCommand BtnSaveAndShareCancel
         {
             get => _BtnSaveAndShareCancel;
             set
@@ -63,7 +63,7 @@ namespace sticker.Views
             BindingContext = this;
             bEditSticker = _editsticker;
 
-            BtnSaveAndShareCancel = new Command(SaveAndShareCancel);
+            BtnSaveAndShareCancel = new AsyncCommand(SaveAndShareCancel);
             BtnSaveAndShare = new AsyncCommand(SaveAndShare);
             BtnSaveAndShareBack = new AsyncCommand(SaveAndShareBack);
 
@@ -81,10 +81,10 @@ namespace sticker.Views
         #endregion
         #region  --------Event Handler(s) ------
      
-        private void SaveAndShareCancel()
+        private async Task SaveAndShareCancel()
         {
-            // Not awaited, so a second tap can request another pop before the first completes.
-            Navigation.PopModalAsync();
+            // Awaited, so a second tap while the pop runs is ignored by the command.
+            await Navigation.PopModalAsync();
         }
         private async Task SaveAndShare(){
             
