@@ -35,6 +35,8 @@ namespace sticker.Helpers
             canvas.DrawPicture(svg.Picture);
 
             saveFile(bitmap, _fileName, _tray);
+            canvas.Dispose();
+            bitmap.Dispose();
         }
 
         /// <summary>
@@ -71,7 +73,9 @@ namespace sticker.Helpers
                 }
             }
             // FilterQuality None resizes without smoothing.
-            return bitmap.Resize(_image_info, SKFilterQuality.None);
+            var resized = bitmap.Resize(_image_info, SKFilterQuality.None);
+            bitmap.Dispose();
+            return resized;
         }
 
         /// <summary>
@@ -129,6 +133,8 @@ namespace sticker.Helpers
                 _data = image.Encode(SKEncodedImageFormat.Webp, 50);
             var filename = Path.Combine(App.gDocumentsPath, _fileName);
             File.WriteAllBytes(filename, _data.ToArray());
+            _data.Dispose();
+            image.Dispose();
             // Drops cached copies under this path so image views reload the new contents instead
             // of showing the old file.
             FFImageLoading.ImageService.Instance.InvalidateCacheEntryAsync(filename, FFImageLoading.Cache.CacheType.All, true);
