@@ -402,8 +402,6 @@ namespace sticker.Views
         //Load Image 
         public byte[] LoadImageBytes;
 
-        public int count = 0;
-
         // Canvas Editing
         string line1, line2, line3;
 
