@@ -14,42 +14,42 @@ namespace sticker.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            string letter = (string)value;
+            string imageName = (string)value;
 
-            System.Console.WriteLine("Image filename - " + letter);
+            System.Console.WriteLine("Image filename - " + imageName);
 
             // These checks must precede the prefix test, which would throw on null.
-            if (letter == "")
+            if (imageName == "")
             {
                 System.Console.WriteLine("blank image");
                 return null;
             }
-            if (letter == null)
+            if (imageName == null)
             {
                 System.Console.WriteLine("null image");
                 return null;
             }
             // A name starting with "http" is a web address; a local file such as "heart.svg" is
             // not.
-            if (letter.StartsWith("http"))
+            if (imageName.StartsWith("http"))
             {
-                return ImageSource.FromUri(new System.Uri(letter));
+                return ImageSource.FromUri(new System.Uri(imageName));
             }
 
 
-            else if (letter=="default")
+            else if (imageName=="default")
             {
                 System.Console.WriteLine("default image");
                 return ImageSource.FromResource("sticker.Assets.DefaultStickerAdd.png");
             }
-            else if (letter == "noimage")
+            else if (imageName == "noimage")
             {
                 System.Console.WriteLine("no image");
                 return null;
             }
             else
             {
-                if (letter == null || letter=="")
+                if (imageName == null || imageName=="")
                 {
                     System.Console.WriteLine("null image");
                     return null;
@@ -57,7 +57,7 @@ namespace sticker.Converters
                 else
                 {
                     System.Console.WriteLine("with image");
-                    var fileName = Path.Combine(App.gDocumentsPath, letter);
+                    var fileName = Path.Combine(App.gDocumentsPath, imageName);
                     // A missing local file falls back to the app-wide default image rather than
                     // null.
                     if (File.Exists(fileName))

@@ -226,33 +226,32 @@ namespace sticker.Helpers
         public void drawSingleObject(SKPaintSurfaceEventArgs e)
         {
             // This draws only the newest item. It assumes the list is not empty.
-            CanvasItem singleBitMap = c.CanvasItems[c.CanvasItems.Count - 1];
-            drawObject(e, singleBitMap);
+            CanvasItem lastItem = c.CanvasItems[c.CanvasItems.Count - 1];
+            drawObject(e, lastItem);
         }
 
-        public void drawObject(SKPaintSurfaceEventArgs e, CanvasItem _singleBitMap)
+        public void drawObject(SKPaintSurfaceEventArgs e, CanvasItem _item)
         {
-            var singleMap = _singleBitMap.matrix;
-            e.Surface.Canvas.SetMatrix(singleMap);
-            if (_singleBitMap.type == "bitmap")
+            e.Surface.Canvas.SetMatrix(_item.matrix);
+            if (_item.type == "bitmap")
             {
-                e.Surface.Canvas.DrawBitmap(_singleBitMap.bitmap, _singleBitMap.rect);
+                e.Surface.Canvas.DrawBitmap(_item.bitmap, _item.rect);
             }
-            else if (_singleBitMap.type == "text")
+            else if (_item.type == "text")
             {
                 // Text is drawn with its baseline at y = TextSize, so the top of the text sits
                 // near the item's origin.
-                e.Surface.Canvas.DrawText(_singleBitMap.text, 0, _singleBitMap.paint.TextSize, _singleBitMap.paint);
+                e.Surface.Canvas.DrawText(_item.text, 0, _item.paint.TextSize, _item.paint);
             }
-            else if (_singleBitMap.type == "path")
+            else if (_item.type == "path")
             {
-                e.Surface.Canvas.DrawPath(_singleBitMap.path, _singleBitMap.paint);
+                e.Surface.Canvas.DrawPath(_item.path, _item.paint);
             }
-            else if (_singleBitMap.type == "svg")
+            else if (_item.type == "svg")
             {
-                e.Surface.Canvas.DrawPicture(_singleBitMap.svg.Picture);
+                e.Surface.Canvas.DrawPicture(_item.svg.Picture);
             }
-            else if (_singleBitMap.type == "default")
+            else if (_item.type == "default")
             {
                 // The default item fills the canvas with white under the current matrix.
                 e.Surface.Canvas.DrawColor(SKColors.White);
@@ -338,7 +337,7 @@ namespace sticker.Helpers
                     DependencyService.Get<IShare>().SharePhoto(_data.ToArray());
                 }
             }
-            catch (Exception e2)
+            catch (Exception)
             {
                 await c.DisplayAlert("Share", "No Permission to share the image", "OK");
             }

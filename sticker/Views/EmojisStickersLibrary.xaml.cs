@@ -173,7 +173,7 @@ namespace sticker.Views
                         // (400 - y, x), so the top-left corner lands at (400, 0).
                         SKMatrix m = SKMatrix.MakeIdentity();
                         m.TransX = 0;
-                        m.TransY = (int)App.gCanvasWidth * -1; ;
+                        m.TransY = (int)App.gCanvasWidth * -1;
                         SKMatrix m2 = new SKMatrix();
                         SKMatrix.RotateDegrees(ref m2, 90, 0, 0);
                         SKMatrix.PostConcat(ref m, m2);
@@ -206,26 +206,26 @@ namespace sticker.Views
             {
                 stickerList = JObject.Parse(sJsonString)["StickerMaster"].Children().ToList();
 
-                foreach (JToken Sticker in stickerList)
+                foreach (JToken stickerToken in stickerList)
                 {
-                    ModelStickerList stickerModel = Sticker.ToObject<ModelStickerList>();
+                    ModelStickerList stickerModel = stickerToken.ToObject<ModelStickerList>();
                     stickerMaster.Add(stickerModel);
                 }
             }
             int i = 1;
-            foreach (ModelStickerList Sticker in stickerMaster)
+            foreach (ModelStickerList stickerModel in stickerMaster)
             {
                 ObservableRangeCollection<ModelEmoji> emojis = new ObservableRangeCollection<ModelEmoji>();
                 // StickerCount arrives as a string, and int.Parse throws on a value that is not a
                 // number. A count of 0 gives a group with no images.
-                int countFiles = int.Parse(Sticker.StickerCount);
+                int countFiles = int.Parse(stickerModel.StickerCount);
                 for (int j = 1; j <= countFiles; j++)
                 {
                     ModelEmoji emoji = new ModelEmoji();
                     // Image files are numbered from 1 to the count, for example base + name + "/"
                     // + version + "/3.png" for the third PNG.
-                    emoji.image_url = App.gStickerImageUrl + Sticker.StickerName + "/" + Sticker.ImageVersion + "/" + j + "." + Sticker.FileType;
-                    if (Sticker.FileType == "svg")
+                    emoji.image_url = App.gStickerImageUrl + stickerModel.StickerName + "/" + stickerModel.ImageVersion + "/" + j + "." + stickerModel.FileType;
+                    if (stickerModel.FileType == "svg")
                     {
                         emoji.isSVG = true;
                         emoji.isPNG = false;
@@ -241,7 +241,7 @@ namespace sticker.Views
                 // One row of 100 for every three files, a partial row counted whole: a group of 7
                 // files gets 300, and a group of 1 or 2 files gets 100.
                 double groupHeight = ((countFiles + 2) / 3) * 100;
-                bEmojiGroup.Add(new ModelEmojiGroup() { groupname = Sticker.StickerName, listHeight = groupHeight, emojis = emojis });
+                bEmojiGroup.Add(new ModelEmojiGroup() { groupname = stickerModel.StickerName, listHeight = groupHeight, emojis = emojis });
                 // An ad group follows only the 1st, 4th, 8th, 12th and 16th catalogue groups, and
                 // only when gShowAd is "X". Each ad group has no images and a fixed height of 300.
                 // Groups after the 16th never get an ad.
@@ -272,31 +272,31 @@ namespace sticker.Views
         {
             await Task.Delay(1);
 
-            List<JToken> stickerList = new List<JToken>();
-            ObservableCollection<ModelFrameList> stickerMaster = new ObservableCollection<ModelFrameList>();
+            List<JToken> frameList = new List<JToken>();
+            ObservableCollection<ModelFrameList> frameMaster = new ObservableCollection<ModelFrameList>();
 
             string sJsonString = await App.serverConnection.getDataFromServer(App.gFrameMasterUrl + "?t=" + DateTime.Now.ToString());
             if (sJsonString != "")
             {
-                stickerList = JObject.Parse(sJsonString)["FrameMaster"].Children().ToList();
+                frameList = JObject.Parse(sJsonString)["FrameMaster"].Children().ToList();
 
-                foreach (JToken Sticker in stickerList)
+                foreach (JToken frameToken in frameList)
                 {
-                    ModelFrameList stickerModel = Sticker.ToObject<ModelFrameList>();
-                    stickerMaster.Add(stickerModel);
+                    ModelFrameList frameModel = frameToken.ToObject<ModelFrameList>();
+                    frameMaster.Add(frameModel);
                 }
             }
             int i = 1;
-            foreach (ModelFrameList Sticker in stickerMaster)
+            foreach (ModelFrameList frameModel in frameMaster)
             {
                 ObservableRangeCollection<ModelEmoji> emojis = new ObservableRangeCollection<ModelEmoji>();
-                int countFiles = int.Parse(Sticker.FrameCount);
+                int countFiles = int.Parse(frameModel.FrameCount);
                 for (int j = 1; j <= countFiles; j++)
                 {
                     ModelEmoji emoji = new ModelEmoji();
-                    emoji.image_url = App.gFrameImageUrl + Sticker.FrameName + "/" + Sticker.ImageVersion + "/" + j + "." + Sticker.FileType;
-                    emoji.orientation = Sticker.Orientation;
-                    if (Sticker.FileType == "svg")
+                    emoji.image_url = App.gFrameImageUrl + frameModel.FrameName + "/" + frameModel.ImageVersion + "/" + j + "." + frameModel.FileType;
+                    emoji.orientation = frameModel.Orientation;
+                    if (frameModel.FileType == "svg")
                     {
                         emoji.isSVG = true;
                         emoji.isPNG = false;
@@ -310,7 +310,7 @@ namespace sticker.Views
                     emojis.Add(emoji);
                 }
                 double groupHeight = ((countFiles + 2) / 3) * 100;
-                bEmojiGroup.Add(new ModelEmojiGroup() { groupname = Sticker.FrameName, listHeight = groupHeight, emojis = emojis });
+                bEmojiGroup.Add(new ModelEmojiGroup() { groupname = frameModel.FrameName, listHeight = groupHeight, emojis = emojis });
                 switch (i)
                 {
                     case 1:

@@ -16,11 +16,11 @@ namespace sticker.Views
 {
     public partial class FramesLibrary
     {
-        public IAsyncCommand _GetStickersListFromServerCommand;
-        public IAsyncCommand GetStickersListFromServerCommand
+        public IAsyncCommand _GetFramesListFromServerCommand;
+        public IAsyncCommand GetFramesListFromServerCommand
         {
-            get { return _GetStickersListFromServerCommand; }
-            set { _GetStickersListFromServerCommand = value; OnPropertyChanged(nameof(GetStickersListFromServerCommand)); }
+            get { return _GetFramesListFromServerCommand; }
+            set { _GetFramesListFromServerCommand = value; OnPropertyChanged(nameof(GetFramesListFromServerCommand)); }
 
         }
         private ObservableRangeCollection<ModelEmoji> _bEmojis = new ObservableRangeCollection<ModelEmoji>();
@@ -58,29 +58,29 @@ namespace sticker.Views
             bNavigation = _navigation;
             EmojiItem = new Command<ItemSelectionChangedEventArgs>(EmojiItemClicked);
             CancelCommand = new Command(CancelandGoBack);
-            GetStickersListFromServerCommand = new AsyncCommand(GetFramesListFromServer);
+            GetFramesListFromServerCommand = new AsyncCommand(GetFramesListFromServer);
             // The frame list starts loading as soon as the page is built, and groups appear as
             // they are added.
-            GetStickersListFromServerCommand.Execute(true);
+            GetFramesListFromServerCommand.Execute(true);
         }
         private void EmojiItemClicked(ItemSelectionChangedEventArgs obj)
         {
             // Only the first newly added item is used. The list allows multiple selection, so
             // later picks add further items.
-            ModelEmoji modelEmojih = obj.AddedItems[0] as ModelEmoji;
-            addFrameToEditSticker(modelEmojih);
+            ModelEmoji modelEmoji = obj.AddedItems[0] as ModelEmoji;
+            addFrameToEditSticker(modelEmoji);
         }
         private void addFrameToEditSticker(ModelEmoji obj)
         {
             // The "?t=" query carries the current time so each request has a distinct URL. Nothing
             // is pushed when the download returns null.
-            var _httpResult = App.serverConnection.getImageFromServer(obj.image_url + "?t=" + DateTime.Now.ToString());
-           if(_httpResult != null)
+            var bImage = App.serverConnection.getImageFromServer(obj.image_url + "?t=" + DateTime.Now.ToString());
+           if(bImage != null)
             {
-                Stream s1 = new MemoryStream(_httpResult);
+                Stream _stream = new MemoryStream(bImage);
                 // The editor goes onto the navigation passed in by the caller, and then this modal
                 // page is dismissed. Without a caller navigation, bNavigation is null here.
-                bNavigation.PushAsync(new EditSticker(s1 , null , null , null , true));
+                bNavigation.PushAsync(new EditSticker(_stream , null , null , null , true));
                 Navigation.PopModalAsync();
             }
            
@@ -93,55 +93,55 @@ namespace sticker.Views
         public async Task GetFramesListFromServer()
         {
             await Task.Delay(1);
-            var allEmojis = new ObservableCollection<ModelFrameList>();
+            var frameMaster = new ObservableCollection<ModelFrameList>();
             // The same time-stamped query is added to the frame list request. An empty reply
-            // leaves allEmojis empty, so no groups are added.
-            var result1 = await App.serverConnection.getDataFromServer(App.gFrameMasterUrl + "?t=" + DateTime.Now.ToString());
-            if (result1 != "")
+            // leaves frameMaster empty, so no groups are added.
+            var sJsonString = await App.serverConnection.getDataFromServer(App.gFrameMasterUrl + "?t=" + DateTime.Now.ToString());
+            if (sJsonString != "")
             {
-                var json2 = JObject.Parse(result1);
+                var json = JObject.Parse(sJsonString);
 
                 // The reply must have a "FrameMaster" array. Each entry maps to one frame set.
-                var _Bgroup1 = json2["FrameMaster"].Children().ToList();
-                foreach (JToken rank in _Bgroup1)
+                var frameList = json["FrameMaster"].Children().ToList();
+                foreach (JToken frameToken in frameList)
                 {
-                    var data = rank.ToObject<ModelFrameList>();
-                    allEmojis.Add(data);
+                    var frameModel = frameToken.ToObject<ModelFrameList>();
+                    frameMaster.Add(frameModel);
                 }
 
             }
-            foreach (var item in allEmojis)
+            foreach (var item in frameMaster)
             {
-                var _obj = new ObservableRangeCollection<ModelEmoji>();
+                var emojis = new ObservableRangeCollection<ModelEmoji>();
                 // FrameCount comes as text and is parsed here. A non-numeric value throws and
                 // stops the remaining sets. Image files are numbered from 1 to the count.
-                var _count = int.Parse(item.FrameCount);
-                for (int i = 1; i <= _count; i++)
+                var countFiles = int.Parse(item.FrameCount);
+                for (int i = 1; i <= countFiles; i++)
                 {
-                    ModelEmoji emoItem = new ModelEmoji();
+                    ModelEmoji emoji = new ModelEmoji();
                     // Example path: base + FrameName/ImageVersion/3.png for the third frame of a
                     // png set.
-                    emoItem.image_url = App.gFrameImageUrl + item.FrameName + "/" + item.ImageVersion + "/" + i + "." + item.FileType;
-                    emoItem.orientation = item.Orientation;
+                    emoji.image_url = App.gFrameImageUrl + item.FrameName + "/" + item.ImageVersion + "/" + i + "." + item.FileType;
+                    emoji.orientation = item.Orientation;
                     // Any file type other than "svg" is treated as PNG.
                     if (item.FileType == "svg")
                     {
-                        emoItem.isSVG = true;
-                        emoItem.isPNG = false;
+                        emoji.isSVG = true;
+                        emoji.isPNG = false;
                     }
                     else
                     {
-                        emoItem.isPNG = true;
-                        emoItem.isSVG = false;
+                        emoji.isPNG = true;
+                        emoji.isSVG = false;
                     }
 
-                    _obj.Add(emoItem);
+                    emojis.Add(emoji);
                 }
 
                 // One row of 100 for every three frames, a partial row counted whole: 7 frames give
                 // 300, and 1 or 2 frames give 100.
-                var _Height = ((((_count + 2) / 3) * 100));
-                bEmojiGroup.Add(new ModelEmojiGroup { groupname = item.FrameName, listHeight= _Height, emojis=_obj });
+                var groupHeight = ((countFiles + 2) / 3) * 100;
+                bEmojiGroup.Add(new ModelEmojiGroup { groupname = item.FrameName, listHeight= groupHeight, emojis=emojis });
             }
 
         }

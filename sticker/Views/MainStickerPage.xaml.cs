@@ -190,12 +190,12 @@ namespace sticker.Views
 			}
 			else
 			{
-				StickerPack LastStickerPack = bStickerPacksOwn.Last();
+				StickerPack lastStickerPack = bStickerPacksOwn.Last();
 				// Own pack identifiers are sequential integers: the new one is one more than the
 				// last pack in the list, e.g. last "7" gives "8". int.Parse throws if that
 				// identifier is not numeric, and order in bStickerPacksOwn, not the largest value,
 				// decides the result.
-				_newStickerPack.identifier = (int.Parse(LastStickerPack.identifier) + 1).ToString();
+				_newStickerPack.identifier = (int.Parse(lastStickerPack.identifier) + 1).ToString();
 			}
 
 			_newStickerPack.name = bStickerPackName;
@@ -209,13 +209,13 @@ namespace sticker.Views
 			// <pack>_<id>.webp.
 			for (int i = 0; i < 12; i++)
 			{
-				Sticker sticker1 = new Sticker();
-				sticker1.id = (i + 1).ToString();
-				sticker1.image_url = _newStickerPack.identifier + "_" + sticker1.id + ".webp";
-				sticker1.image_file = _newStickerPack.identifier + "_" + sticker1.id + ".webp";
-				sticker1.emojis = new List<string> { "☕", "🙂" };
-				sticker1.text = sticker1.id;
-				_stickers.Add(sticker1);
+				Sticker sticker = new Sticker();
+				sticker.id = (i + 1).ToString();
+				sticker.image_url = _newStickerPack.identifier + "_" + sticker.id + ".webp";
+				sticker.image_file = _newStickerPack.identifier + "_" + sticker.id + ".webp";
+				sticker.emojis = new List<string> { "☕", "🙂" };
+				sticker.text = sticker.id;
+				_stickers.Add(sticker);
 			}
 			_newStickerPack.alreadyAdded = false;
 			_newStickerPack.stickers = new ObservableRangeCollection<Sticker>();
@@ -242,38 +242,38 @@ namespace sticker.Views
 		{
 			await Task.Delay(1);
 
-			List<JToken> outPut = new List<JToken>();
+			List<JToken> stickerList = new List<JToken>();
 			//Clear for refresh
 			bStickerPacksServer.Clear();
 			// Replacing the collection raises a property change so the bound list view rebinds to
 			// the new instance; packs are then added to it one by one.
 			bStickerPacksServer = new ObservableRangeCollection<StickerPack>();
-			ObservableCollection<ModelStickerList> strList = new ObservableCollection<ModelStickerList>();
+			ObservableCollection<ModelStickerList> stickerMaster = new ObservableCollection<ModelStickerList>();
 			// The time query value makes each request URL differ, so cached catalogue responses
 			// are not reused.
 			string strJson = await App.serverConnection.getDataFromServer(App.gStickerMasterUrl + "?t=" + DateTime.Now.ToString());
-			// An empty response leaves strList empty, so the server tab shows no packs.
+			// An empty response leaves stickerMaster empty, so the server tab shows no packs.
 			if (strJson != "")
 			{
 				// The catalogue is expected as an object with a "StickerMaster" array; each
 				// element maps to a ModelStickerList.
-				outPut = JObject.Parse(strJson)["StickerMaster"].Children().ToList();
-				foreach (var child in outPut)
+				stickerList = JObject.Parse(strJson)["StickerMaster"].Children().ToList();
+				foreach (var stickerToken in stickerList)
 				{
-					ModelStickerList _modelStickerList = child.ToObject<ModelStickerList>();
-					strList.Add(_modelStickerList);
+					ModelStickerList _modelStickerList = stickerToken.ToObject<ModelStickerList>();
+					stickerMaster.Add(_modelStickerList);
 				}
 			}
-			foreach (var child in strList)
+			foreach (var stickerModel in stickerMaster)
 			{
 				StickerPack _newStickerPack = new StickerPack();
 				// The "S" prefix keeps server pack identifiers apart from own packs, which use
 				// plain numbers.
-				_newStickerPack.identifier = "S" + child.StickerID;
-				_newStickerPack.name = child.StickerName;
+				_newStickerPack.identifier = "S" + stickerModel.StickerID;
+				_newStickerPack.name = stickerModel.StickerName;
 				_newStickerPack.publisher = App.publisher;
 				// Any file type other than "svg" is treated as PNG.
-				if (child.FileType == "svg")
+				if (stickerModel.FileType == "svg")
 				{
 					_newStickerPack.isSVG = true;
 					_newStickerPack.isPNG = false;
@@ -285,22 +285,22 @@ namespace sticker.Views
 				}
 				// Images are fetched from <image url><pack name>/<image version>/, tray first,
 				// then 1.<type> to StickerCount.<type>.
-				_newStickerPack.tray_image_url = App.gStickerImageUrl + child.StickerName + "/" + child.ImageVersion + "/tray." + child.FileType;
+				_newStickerPack.tray_image_url = App.gStickerImageUrl + stickerModel.StickerName + "/" + stickerModel.ImageVersion + "/tray." + stickerModel.FileType;
 				_newStickerPack.tray_image_file = _newStickerPack.identifier + "_tray.png";
 				_newStickerPack.isOwnStickerPack = false;
 				ObservableRangeCollection<Sticker> _stickers = new ObservableRangeCollection<Sticker>();
 				// StickerCount must be a numeric string; int.Parse throws otherwise. Zero or less
 				// yields a pack with no stickers.
-				int _stickerCount = int.Parse(child.StickerCount);
+				int _stickerCount = int.Parse(stickerModel.StickerCount);
 				for (int i = 1; i <= _stickerCount; i++)
 				{
-					Sticker sticker1 = new Sticker();
-					sticker1.id = i.ToString();
-					sticker1.image_url = App.gStickerImageUrl + child.StickerName + "/" + child.ImageVersion + "/" + i.ToString() + "." + child.FileType;
-					sticker1.image_file = _newStickerPack.identifier + "_" + sticker1.id + ".webp";
-					sticker1.emojis = new List<string> { "☕", "🙂" };
-					sticker1.text = sticker1.id;
-					_stickers.Add(sticker1);
+					Sticker sticker = new Sticker();
+					sticker.id = i.ToString();
+					sticker.image_url = App.gStickerImageUrl + stickerModel.StickerName + "/" + stickerModel.ImageVersion + "/" + i.ToString() + "." + stickerModel.FileType;
+					sticker.image_file = _newStickerPack.identifier + "_" + sticker.id + ".webp";
+					sticker.emojis = new List<string> { "☕", "🙂" };
+					sticker.text = sticker.id;
+					_stickers.Add(sticker);
 				}
 				_newStickerPack.stickers = new ObservableRangeCollection<Sticker>();
 				_newStickerPack.stickers.ReplaceRange(_stickers);

@@ -89,7 +89,7 @@ namespace sticker.Views
 
             CancelCommand = new Command(CancelandGoBack);
 
-            listView.SelectionChanged += ListView_SelectionChanged; ;
+            listView.SelectionChanged += ListView_SelectionChanged;
 
             SearchEntry.Focus();
             // Selects any existing term so typing replaces it; bSearchText starts as an empty
@@ -119,8 +119,8 @@ namespace sticker.Views
 
                 if (bWebBitmap != null)
                 {
-                    var v = ImageFunctions.getBitmapCanvasItem(bWebBitmap, bEditSticker.v.bCanvasHeight);
-                    bEditSticker.CanvasItems.Add(v);
+                    var item = ImageFunctions.getBitmapCanvasItem(bWebBitmap, bEditSticker.v.bCanvasHeight);
+                    bEditSticker.CanvasItems.Add(item);
                     // The new item was appended last, so Count - 1 marks it as the clicked item
                     // before the canvas is redrawn.
                     bEditSticker.mClickedCanvasItemIndex = bEditSticker.CanvasItems.Count - 1;
@@ -157,26 +157,26 @@ namespace sticker.Views
             ObservableCollection<ModelSearchImages> mSearchLists = new ObservableCollection<ModelSearchImages>();
 
             // The term is escaped as a query value, so spaces, & and # stay part of it.
-            var strSearchText = await App.serverConnection.getSearchImages(App.gSearchImageUrl + Uri.EscapeDataString(bSearchText));
+            var strJson = await App.serverConnection.getSearchImages(App.gSearchImageUrl + Uri.EscapeDataString(bSearchText));
             // An empty or unreadable reply is treated as failure; a reply with no "items" key has
             // no results.
             try
             {
-                mJTLists = JObject.Parse(strSearchText)["items"]?.Children().ToList() ?? mJTLists;
+                mJTLists = JObject.Parse(strJson)["items"]?.Children().ToList() ?? mJTLists;
             }
             catch (Newtonsoft.Json.JsonReaderException)
             {
-                strSearchText = "";
+                strJson = "";
             }
-            if (strSearchText != "")
+            if (strJson != "")
             {
                 foreach (var item in mJTLists)
                 {
-                    var results = item.ToObject<ModelSearchImages>();
+                    var result = item.ToObject<ModelSearchImages>();
                     // The prefix is stored in the model, so every result's displayLink starts with
                     // "Source:".
-                    results.displayLink = "Source:" + results.displayLink;
-                    mSearchLists.Add(results);
+                    result.displayLink = "Source:" + result.displayLink;
+                    mSearchLists.Add(result);
                 }
 
                 // ReplaceRange swaps all old results for the new ones.
