@@ -25,10 +25,10 @@ namespace sticker.Droid.Services
         {
             SKTypeface sKTypeface;
             AssetManager assets = ((Context)MainActivity.Instance).Assets;
-            using (Stream imageResult = assets.Open(_fontname))
+            using (Stream fontStream = assets.Open(_fontname))
             {
                 MemoryStream memstream = new MemoryStream();
-                imageResult.CopyTo(memstream);
+                fontStream.CopyTo(memstream);
                 memstream.Flush();
                 // Rewinds after the copy; without it, FromStream would start reading at the end.
                 memstream.Position = 0;

@@ -51,11 +51,11 @@ namespace sticker.Helpers
             v.bMainIconsX = 0;
             foreach (var (path, strokePaint) in c.completedPathsCurrentStack)
             {
-                SKMatrix matrix1 = SKMatrix.MakeIdentity();
-                // matrix1 puts the item back where it was drawn, and the path itself is moved to
+                SKMatrix itemMatrix = SKMatrix.MakeIdentity();
+                // itemMatrix puts the item back where it was drawn, and the path itself is moved to
                 // the origin. Together they leave its on-screen position unchanged.
-                matrix1.TransX = path.Bounds.Left;
-                matrix1.TransY = path.Bounds.Top;
+                itemMatrix.TransX = path.Bounds.Left;
+                itemMatrix.TransY = path.Bounds.Top;
 
                 SKMatrix matrix = SKMatrix.MakeIdentity();
                 matrix.TransX = matrix.TransX - path.Bounds.Left;
@@ -67,7 +67,7 @@ namespace sticker.Helpers
                 {
                     type = "path",
                     path = path,
-                    matrix = matrix1,
+                    matrix = itemMatrix,
                     rect = rect,
                     paint = strokePaint
                 };

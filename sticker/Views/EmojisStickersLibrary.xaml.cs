@@ -171,13 +171,13 @@ namespace sticker.Views
                         // PostConcat applies the 90 degree rotation about the origin after that
                         // shift. With a width of 400, a point (x, y) becomes (x, y - 400) and then
                         // (400 - y, x), so the top-left corner lands at (400, 0).
-                        SKMatrix m = SKMatrix.MakeIdentity();
-                        m.TransX = 0;
-                        m.TransY = (int)App.gCanvasWidth * -1;
-                        SKMatrix m2 = new SKMatrix();
-                        SKMatrix.RotateDegrees(ref m2, 90, 0, 0);
-                        SKMatrix.PostConcat(ref m, m2);
-                        canvasItem.matrix = m;
+                        SKMatrix matrix = SKMatrix.MakeIdentity();
+                        matrix.TransX = 0;
+                        matrix.TransY = (int)App.gCanvasWidth * -1;
+                        SKMatrix rotation = new SKMatrix();
+                        SKMatrix.RotateDegrees(ref rotation, 90, 0, 0);
+                        SKMatrix.PostConcat(ref matrix, rotation);
+                        canvasItem.matrix = matrix;
                     }
                     editSticker.CanvasItems.Add(canvasItem);
                 }
