@@ -13,7 +13,6 @@ using AColor = Android.Graphics.Color;
 
 using Color = Xamarin.Forms.Color;
 using Rect = Android.Graphics.Rect;
-using sticker.Resx;
 
 [assembly: ResolutionGroupName("XamarinDocs")]
 [assembly: ExportEffect(typeof(sticker.Droid.Services.CommandsPlatform), "Commands")]
@@ -373,5 +372,3 @@ namespace sticker.Droid.Services
         }
     }
 }
-
-namespace sticker.Resx { }

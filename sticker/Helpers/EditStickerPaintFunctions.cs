@@ -266,7 +266,7 @@ namespace sticker.Helpers
             // The scale fits desiredSize inside the surface while keeping the aspect ratio. For
             // example, a 1000 by 800 surface with a 500 by 500 size gives scale 1.6 and x offset
             // 100.
-            float scale = Math.Min((float)info.Width / (float)c.desiredSize.Width, (float)info.Height / (float)c.desiredSize.Height);
+            float scale = Math.Min(info.Width / c.desiredSize.Width, info.Height / c.desiredSize.Height);
             float x = (info.Width - scale * c.desiredSize.Width) / 2;
             float y = (info.Height - scale * c.desiredSize.Height) / 2;
 
@@ -353,8 +353,7 @@ namespace sticker.Helpers
             {
                 SKImageInfo stickerInfoTray = new SKImageInfo(96, 96);
                 stickerBitmap = stickerBitmap.Resize(stickerInfoTray, SKFilterQuality.None);
-                // CORNER (50) is reused here as the encoder quality value.
-                SKData data = SKImage.FromBitmap(stickerBitmap).Encode(SKEncodedImageFormat.Png, CORNER);
+                SKData data = SKImage.FromBitmap(stickerBitmap).Encode(SKEncodedImageFormat.Png, 50);
                 if (!Directory.Exists(App.gDocumentsPath))
                 {
                     Directory.CreateDirectory(App.gDocumentsPath);
@@ -372,7 +371,7 @@ namespace sticker.Helpers
             {
                 SKImageInfo stickerInfo = new SKImageInfo(512, 512);
                 stickerBitmap = stickerBitmap.Resize(stickerInfo, SKFilterQuality.None);
-                SKData data = SKImage.FromBitmap(stickerBitmap).Encode(SKEncodedImageFormat.Webp, CORNER);
+                SKData data = SKImage.FromBitmap(stickerBitmap).Encode(SKEncodedImageFormat.Webp, 50);
                 string fileName = Path.Combine(App.gDocumentsPath, c.sticker.image_file);
                 File.WriteAllBytes(fileName, data.ToArray());
                 await ImageService.Instance.InvalidateCacheEntryAsync(fileName, CacheType.All, true);

@@ -20,7 +20,7 @@ namespace sticker.Helpers
         {
             Style = SKPaintStyle.Stroke,
             Color = SKColors.Yellow,
-            StrokeWidth = (float)(5),
+            StrokeWidth = 5,
             StrokeCap = SKStrokeCap.Round,
             StrokeJoin = SKStrokeJoin.Round
         };

@@ -73,8 +73,6 @@ namespace sticker.Helpers
 
                     if (results[permission] != PermissionStatus.Granted)
                         {
-                            permissionStatus = results[permission];
-
                         var title = $"{permission} Permission";
                         string answer = string.Empty;
 

@@ -481,10 +481,10 @@ namespace sticker.Views
             // Both ratio pairs are original bitmap pixels per view unit. A 1200-pixel bitmap on a
             // 600-wide grid gives 2. Zero sizes give infinity, and bitmap_org must already be
             // loaded.
-            DisplayRatio_Width = (float)originalBitmapWidth / (float)curr_width_CardView;
-            DisplayRatio_Height = (float)originalBitmapHeight / (float)curr_height_CardView;
-            deviceRatio_Width = (float)originalBitmapWidth / (float)deviceWidth;
-            deviceRatio_Height = (float)originalBitmapHeight / (float)deviceHeight;
+            DisplayRatio_Width = originalBitmapWidth / curr_width_CardView;
+            DisplayRatio_Height = originalBitmapHeight / curr_height_CardView;
+            deviceRatio_Width = originalBitmapWidth / (float)deviceWidth;
+            deviceRatio_Height = originalBitmapHeight / (float)deviceHeight;
         }
 
         private void CanvasView_Touch(object sender, SKTouchEventArgs e)
@@ -586,8 +586,8 @@ namespace sticker.Views
 
                             if (currentStickerItem != null)
                             {
-                                strokerItemsCollection[SelectedItemIndex].TranslationX = (float)(strokerItemsCollection[SelectedItemIndex].TranslationX + scaleX);
-                                strokerItemsCollection[SelectedItemIndex].TranslationY = (float)(strokerItemsCollection[SelectedItemIndex].TranslationY + scaleY);
+                                strokerItemsCollection[SelectedItemIndex].TranslationX = strokerItemsCollection[SelectedItemIndex].TranslationX + scaleX;
+                                strokerItemsCollection[SelectedItemIndex].TranslationY = strokerItemsCollection[SelectedItemIndex].TranslationY + scaleY;
                             }
                         }
 
@@ -629,10 +629,10 @@ namespace sticker.Views
         {
             // Half the canvas on each axis, centred: a 400x300 canvas gives a 200x150 box with its
             // top-left at (100, 75).
-            borderWidth = (float)curr_width_CardView / 2f;
-            borderHeight = (float)curr_height_CardView / 2f;
-            borderLocationX = ((float)curr_width_CardView - borderWidth) / 2f; //Horizontal Alignment
-            borderLocationY = ((float)curr_height_CardView - borderHeight) / 2f; //Vertical Alignment
+            borderWidth = curr_width_CardView / 2f;
+            borderHeight = curr_height_CardView / 2f;
+            borderLocationX = (curr_width_CardView - borderWidth) / 2f; //Horizontal Alignment
+            borderLocationY = (curr_height_CardView - borderHeight) / 2f; //Vertical Alignment
 
             points[0] = new SKPoint()
             {

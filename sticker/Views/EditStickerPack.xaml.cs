@@ -391,7 +391,6 @@ namespace sticker.Views {
             } else {
                 bEditStickerPack.alreadyAdded = true;
 
-                App.StickerPackWhatsApp = new StickerPack();
                 App.StickerPackWhatsApp = this.bEditStickerPack;
 
                 var _bStickerPackJson = new StickerPackJsonWhatsApp();
@@ -463,7 +462,7 @@ namespace sticker.Views {
                         // drawing centred. For a 200x100 cull rect, scale = 96/200 = 0.48, so it
                         // draws at 96x48 with TransX = 0 and TransY = (96-48)/2 = 24.
                         var maxDimension = Math.Max(_rect.Width, _rect.Height);
-                        var scale = Math.Min(96, 96) / maxDimension;
+                        var scale = 96 / maxDimension;
                         var matrix = SKMatrix.MakeScale(scale, scale);
                         matrix.TransX = (96 - (_rect.Width * scale)) / 2;
                         matrix.TransY = (96 - (_rect.Height * scale)) / 2;
@@ -506,7 +505,7 @@ namespace sticker.Views {
                         // rect, scale = 512/400 = 1.28, so it draws at 128x512 with TransX =
                         // (512-128)/2 = 192.
                         var maxDimension = Math.Max(_rect.Width, _rect.Height);
-                        var scale = Math.Min(512, 512) / maxDimension;
+                        var scale = 512 / maxDimension;
                         var matrix = SKMatrix.MakeScale(scale, scale);
                         matrix.TransX = (512 - (_rect.Width * scale)) / 2;
                         matrix.TransY = (512 - (_rect.Height * scale)) / 2;
@@ -551,11 +550,9 @@ namespace sticker.Views {
 
             // For own packs, tray_image_url is passed as the local file name.
             if (bEditStickerPack.isOwnStickerPack) {
-                var _tray_image_string = getbase64StringLocal(bEditStickerPack.tray_image_url, true);
-                _stickerPack_iOS.tray_image = _tray_image_string;
+                _stickerPack_iOS.tray_image = getbase64StringLocal(bEditStickerPack.tray_image_url, true);
             } else {
-                var _tray_image_string = getbase64StringServer(bEditStickerPack.tray_image_url, true);
-                _stickerPack_iOS.tray_image = _tray_image_string;
+                _stickerPack_iOS.tray_image = getbase64StringServer(bEditStickerPack.tray_image_url, true);
             }
 
             _stickerPack_iOS.stickers = new System.Collections.ObjectModel.ObservableCollection<Sticker_iOS>();
@@ -566,8 +563,7 @@ namespace sticker.Views {
                 if (bEditStickerPack.isOwnStickerPack) {
                     _sticker_iOS.image_data = getbase64StringLocal(item.image_file);
                 } else {
-                    var _sticker_image_string = getbase64StringServer(item.image_url);
-                    _sticker_iOS.image_data = _sticker_image_string;
+                    _sticker_iOS.image_data = getbase64StringServer(item.image_url);
                 }
 
                 // Every sticker gets the same two emojis.
