@@ -18,9 +18,9 @@ namespace sticker.DataTemplates
         /// </summary>
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
-            var slideItem = item as sticker.Models.ModelEmojiGroup;
+            var emojiGroup = item as sticker.Models.ModelEmojiGroup;
 
-            if(slideItem.groupname=="Ad")
+            if(emojiGroup.groupname=="Ad")
             {
                 return _AdListViewCell;
             }

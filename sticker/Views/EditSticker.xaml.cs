@@ -563,18 +563,17 @@ namespace sticker.Views
                         //otherwise we are moving the entire box
                         else
                         {
-                            float scaleX = 0;
-                            float scaleY = 0;
+                            float deltaX = 0;
+                            float deltaY = 0;
 
                             canvasView.InvalidateSurface();
 
-                            int i = touches.IndexOf(e.Id);
                             // Only a single-finger drag yields a delta; with two or more fingers
-                            // down, scaleX and scaleY stay 0 and the translation below is a no-op.
+                            // down, deltaX and deltaY stay 0 and the translation below is a no-op.
                             if (touches.Count == 1)
                             {
-                                scaleX = e.Location.X - prevTouchPoint.X;
-                                scaleY = e.Location.Y - prevTouchPoint.Y;
+                                deltaX = e.Location.X - prevTouchPoint.X;
+                                deltaY = e.Location.Y - prevTouchPoint.Y;
                             }
                             // Updated on every move so the next delta is measured from here, not
                             // from the press point.
@@ -582,12 +581,12 @@ namespace sticker.Views
 
                             // The same delta goes both to the box through TouchAction and to the
                             // selected item's stored translation, so the two move together.
-                            TouchAction(SKMatrix.CreateTranslation(scaleX, scaleY));
+                            TouchAction(SKMatrix.CreateTranslation(deltaX, deltaY));
 
                             if (currentStickerItem != null)
                             {
-                                strokerItemsCollection[SelectedItemIndex].TranslationX = strokerItemsCollection[SelectedItemIndex].TranslationX + scaleX;
-                                strokerItemsCollection[SelectedItemIndex].TranslationY = strokerItemsCollection[SelectedItemIndex].TranslationY + scaleY;
+                                strokerItemsCollection[SelectedItemIndex].TranslationX = strokerItemsCollection[SelectedItemIndex].TranslationX + deltaX;
+                                strokerItemsCollection[SelectedItemIndex].TranslationY = strokerItemsCollection[SelectedItemIndex].TranslationY + deltaY;
                             }
                         }
 

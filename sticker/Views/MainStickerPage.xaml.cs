@@ -165,7 +165,7 @@ namespace sticker.Views
 		private void StickerPackNamePopUpShow()
 		{
 			bStickerPackName = string.Empty;
-			StickerPackeNamePopUP.IsVisible = true;
+			StickerPackNamePopUp.IsVisible = true;
 			EntryStickerPackName.Focus();
 			// Selects the current entry text so typing replaces it.
 			EntryStickerPackName.SelectionLength = EntryStickerPackName.Text.Length;
@@ -229,13 +229,13 @@ namespace sticker.Views
 			App.contentFileFunctions.UpdateContentFile();
 			Navigation.PushAsync(new EditStickerPack(this, _newStickerPack));
 			bStickerPackName = string.Empty;
-			StickerPackeNamePopUP.IsVisible = false;
+			StickerPackNamePopUp.IsVisible = false;
 		}
 
 
 		private void StickerPackNamePopUpHide()
 		{
-			StickerPackeNamePopUP.IsVisible = false;
+			StickerPackNamePopUp.IsVisible = false;
 		}
 
 		public async Task GetStickersListFromServer()
