@@ -130,7 +130,7 @@ namespace sticker.Droid
         {
             string documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
             System.Console.WriteLine("read file documentsPath - " + documentsPath);
-            string filePath = System.IO.Path.Combine(documentsPath, "contents.json");
+            string filePath = System.IO.Path.Combine(documentsPath, CONTENT_FILE_NAME);
 
             if (!System.IO.File.Exists(filePath))
             {

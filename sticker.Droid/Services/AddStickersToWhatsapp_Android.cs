@@ -35,7 +35,7 @@ namespace sticker.Droid.Services
             intent.SetAction("com.whatsapp.intent.action.ENABLE_STICKER_PACK");
             intent.PutExtra("sticker_pack_id", identifier);
             // This must match the authority declared for the sticker content provider.
-            intent.PutExtra("sticker_pack_authority", "com.norlarel.photo.sticker.stickercontentprovider");
+            intent.PutExtra("sticker_pack_authority", StickerContentProvider.authority);
             intent.PutExtra("sticker_pack_name", stickerPackName);
     
             return intent;
