@@ -614,8 +614,8 @@ namespace sticker.Views {
         /// This has the same output sizes and formats as getbase64StringLocal, but the image comes
         /// from the server. It returns null when the download yields no bytes.
         /// </summary>
-        private string getbase64StringServer(string _filename, bool _tray = false) {
-            byte[] _byte = App.serverConnection.getImageFromServer(_filename + "?t=" + DateTime.Now.ToString());
+        private string getbase64StringServer(string _url, bool _tray = false) {
+            byte[] _byte = App.serverConnection.getImageFromServer(_url + "?t=" + DateTime.Now.ToString());
             if (_byte != null) {
 
                 SKBitmap _bitmap = SKBitmap.Decode(_byte);
