@@ -140,9 +140,8 @@ namespace sticker.Droid
                 
             string json = System.IO.File.ReadAllText(filePath);
             var _StickerPacks = JsonConvert.DeserializeObject<StickerPackJsonWhatsApp>(json);
-            var _allStickerPacks = new ObservableRangeCollection<StickerPack>(_StickerPacks.StickerPacks);
             // Only packs with alreadyAdded set to true are kept. All lookups below see just these.
-            bStickerPacks = new ObservableRangeCollection<StickerPack>(_allStickerPacks.Where(o => o.alreadyAdded.Equals(true)));
+            bStickerPacks = new ObservableRangeCollection<StickerPack>(_StickerPacks.StickerPacks.Where(o => o.alreadyAdded.Equals(true)));
 
         }
 
